@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Tizen;
 using Tizen.NUI;
+using VolumeApp.Common;
 using VolumeApp.Core;
 
 namespace VolumeApp
@@ -33,6 +34,7 @@ namespace VolumeApp
         {
             Log.Debug("VOLUME_APP", "On Create called ");
             base.OnCreate();
+            ThemeUtility.GetInstance().UpdateTheme(ThemeManager.PlatformThemeId);
 
             window = Window.Instance;
             // With a transparent window and background, only the views drawn on the window are
@@ -64,6 +66,7 @@ namespace VolumeApp
             window.OrientationChanged -= OnWindowOrientationChanged;
             viewManager.Dispose();
             viewManager = null;
+            ThemeUtility.GetInstance().Clear();
         }
 
         // NOTE: App Control Handler gets called when App is launched while it is already running.

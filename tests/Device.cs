@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Linq;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>Runs a program on the device stand-in with a script of host commands.</summary>
+    internal static class Device
+    {
+        public static string Log { get; private set; }
+
+        public static string Run(NUIApplication app, string script, params string[] args)
+        {
+            TextWriter oldOut = Console.Out, oldErr = Console.Error;
+            var output = new StringWriter();
+            var log = new StringWriter();
+            Console.SetOut(output);
+            Console.SetError(log);
+            Console.SetIn(new StringReader(script));
+            try
+            {
+                app.Run(args);
+            }
+            finally
+            {
+                Console.SetOut(oldOut);
+                Console.SetError(oldErr);
+                Log = log.ToString();
+            }
+            return output.ToString();
+        }
+
+        /// <summary>The dump blocks of an output, in order.</summary>
+        public static string[] Dumps(string output) =>
+            output.Split("Window 0 ").Skip(1).Select(d => "Window 0 " + d).ToArray();
+
+        /// <summary>The dump line of the view at an index path (or with a name or text).</summary>
+        public static string Line(string dump, string key) =>
+            dump.Split('\n').FirstOrDefault(l => l.Contains(" " + key + " ") || l.Contains("\"" + key + "\"")) ?? "";
+
+        public static View Find(string path) => Host.Find(path);
+    }
+}
