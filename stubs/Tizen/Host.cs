@@ -31,6 +31,7 @@ namespace Tizen.NUI
             ExitRequested = false;
             Window.Instance = new Window("main", new Size2D(1920, 1080));
             ThemeManager.Reset();
+            NUIGadgetManager.Reset();
             Resetting?.Invoke();
         }
 
