@@ -286,6 +286,14 @@ namespace Tizen.NUI
                 {
                     child.x += p.Start;
                     child.y += p.Top;
+                    child.ax = child.x;
+                    child.ay = child.y;
+                }
+                else
+                {
+                    float pivotX = child.PositionUsesPivotPoint ? (child.PivotPoint?.X ?? 0.5f) : 0, pivotY = child.PositionUsesPivotPoint ? (child.PivotPoint?.Y ?? 0.5f) : 0;
+                    child.ax = child.x + (child.ParentOrigin?.X ?? 0) * view.width - pivotX * child.width;
+                    child.ay = child.y + (child.ParentOrigin?.Y ?? 0) * view.height - pivotY * child.height;
                 }
                 Arrange(child);
             }
@@ -322,7 +330,7 @@ namespace Tizen.NUI
                     line.Append(view.GetType().Name).Append(' ').Append(path);
                     if (view.Name != null) line.Append(" name=\"").Append(view.Name).Append('"');
                     if (view.HostText != null) line.Append(" text=\"").Append(view.HostText).Append('"');
-                    line.Append(FormattableString.Invariant($" size={view.width}x{view.height} pos={view.x},{view.y}"));
+                    line.Append(FormattableString.Invariant($" size={view.width}x{view.height} pos={view.ax},{view.ay}"));
                     if (view.Opacity != 1.0f) line.Append(" opacity=").Append(view.Opacity.ToString(CultureInfo.InvariantCulture));
                     if (view.BackgroundColor != null) line.Append(" bg=").Append(view.BackgroundColor);
                     if (!view.Visible) line.Append(" visible=False");

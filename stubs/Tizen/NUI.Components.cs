@@ -17,27 +17,72 @@ namespace Tizen.NUI.Components
 
     public class Button : Control, IHostUserInput
     {
-        public Button()
+        private TextLabel textLabel;
+
+        public TextLabel TextLabel
         {
-            TextLabel = new TextLabel { WidthSpecification = LayoutParamPolicies.MatchParent, HeightSpecification = LayoutParamPolicies.MatchParent };
-            Add(TextLabel);
+            get
+            {
+                if (textLabel == null)
+                {
+                    textLabel = new TextLabel { WidthSpecification = LayoutParamPolicies.MatchParent, HeightSpecification = LayoutParamPolicies.MatchParent };
+                    Add(textLabel);
+                }
+                return textLabel;
+            }
         }
 
-        public TextLabel TextLabel { get; }
-        public string Text { get => TextLabel.Text; set => TextLabel.Text = value; }
+        public string Text { get => textLabel?.Text; set => TextLabel.Text = value; }
+        public bool IsSelectable { get; set; }
+        public bool IsSelected { get; set; }
 
         public event EventHandler<ClickedEventArgs> Clicked;
+        public event EventHandler<SelectedChangedEventArgs> SelectedChanged;
 
         internal override string HostText => Text;
 
         void IHostUserInput.Click() => OnHostClicked();
 
-        internal virtual void OnHostClicked() => Clicked?.Invoke(this, new ClickedEventArgs());
+        internal virtual void OnHostClicked()
+        {
+            if (IsSelectable)
+            {
+                ((IHostUserInput)this).Select(!IsSelected);
+            }
+            Clicked?.Invoke(this, new ClickedEventArgs());
+        }
+
+        /// <summary>A user flips a selectable button (a switch) to a state.</summary>
+        void IHostUserInput.Select(bool selected)
+        {
+            if (!IsSelectable || !IsEnabled || IsSelected == selected)
+            {
+                return;
+            }
+            IsSelected = selected;
+            SelectedChanged?.Invoke(this, new SelectedChangedEventArgs { IsSelected = selected });
+        }
 
         internal override void DumpExtra(StringBuilder line)
         {
             if (BorderlineColor != null) line.Append(" border=").Append(BorderlineColor);
+            if (IsSelectable) line.Append(" selected=").Append(IsSelected);
         }
+    }
+
+    public class SelectedChangedEventArgs : EventArgs
+    {
+        public bool IsSelected { get; internal set; }
+    }
+
+    public class Switch : Button
+    {
+        public Switch()
+        {
+            IsSelectable = true;
+        }
+
+        internal override Size NaturalSize(float availableWidth) => new Size(60, 40);
     }
 
     public class SliderValueChangedEventArgs : EventArgs

@@ -22,8 +22,8 @@ namespace Tizen.NUI
             foreach (View child in owner.children)
             {
                 Host.Measure(child, innerWidth, innerHeight);
-                w = Math.Max(w, child.x + child.width);
-                h = Math.Max(h, child.y + child.height);
+                w = Math.Max(w, child.x + child.width + child.Margin.Start + child.Margin.End);
+                h = Math.Max(h, child.y + child.height + child.Margin.Top + child.Margin.Bottom);
             }
             return new Size(w, h);
         }

@@ -60,6 +60,8 @@ namespace Tizen.NUI.BaseComponents
         internal readonly Dictionary<string, object> attached = new Dictionary<string, object>();
         internal int? widthSpec, heightSpec;
         internal float width, height, x, y;
+        // The position the host's layout computed, relative to the parent.
+        internal float ax, ay;
         private LayoutItem layout;
 
         public View()
@@ -156,10 +158,16 @@ namespace Tizen.NUI.BaseComponents
             get
             {
                 float sx = 0, sy = 0;
-                for (View v = this; v != null; v = v.parent) { sx += v.x; sy += v.y; }
+                for (View v = this; v != null; v = v.parent) { sx += v.ax; sy += v.ay; }
                 return new Position(sx, sy);
             }
         }
+
+        public Position ParentOrigin { get; set; }
+        public Position PivotPoint { get; set; }
+        public bool PositionUsesPivotPoint { get; set; }
+        public int SiblingOrder { get; set; }
+        public ControlState PropagatableControlStates { get; set; }
 
         public Extents Margin { get; set; } = new Extents(0, 0, 0, 0);
         private Extents padding;
@@ -240,6 +248,20 @@ namespace Tizen.NUI.BaseComponents
             }
             base.Dispose(type);
         }
+    }
+
+    public class ControlState
+    {
+        private readonly string name;
+
+        private ControlState(string name) { this.name = name; }
+
+        public static readonly ControlState Normal = new ControlState("Normal");
+        public static readonly ControlState Selected = new ControlState("Selected");
+        public static readonly ControlState Pressed = new ControlState("Pressed");
+        public static readonly ControlState Disabled = new ControlState("Disabled");
+
+        public override string ToString() => name;
     }
 
     public class ImageView : View
