@@ -44,5 +44,17 @@ namespace Tests
             dump.Split('\n').FirstOrDefault(l => l.Contains(" " + key + " ") || l.Contains("\"" + key + "\"")) ?? "";
 
         public static View Find(string path) => Host.Find(path);
+
+        [System.Runtime.InteropServices.DllImport("libc.so.6", EntryPoint = "setenv")]
+        private static extern int SetNativeEnvironment(string name, string value, int overwrite);
+
+        /// <summary>Points the device stand-ins (managed and native) at a fresh copy of the device data file.</summary>
+        public static void UseFreshDeviceData()
+        {
+            string copy = Path.Combine(Path.GetTempPath(), "device-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "device.txt"), copy);
+            Environment.SetEnvironmentVariable("TIZEN_DEVICE_DATA", copy);
+            SetNativeEnvironment("TIZEN_DEVICE_DATA", copy, 1);
+        }
     }
 }

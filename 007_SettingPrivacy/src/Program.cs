@@ -18,6 +18,7 @@ namespace SettingPrivacy
         protected override void OnCreate()
         {
             base.OnCreate();
+            Window.Instance.KeyEvent += OnKeyEvent;
         }
 
         /// <summary>

@@ -32,6 +32,7 @@ namespace Tizen.NUI
             Window.Instance = new Window("main", new Size2D(1920, 1080));
             ThemeManager.Reset();
             NUIGadgetManager.Reset();
+            Tizen.Applications.Device.Load();
             Resetting?.Invoke();
         }
 

@@ -150,6 +150,10 @@ namespace Tizen.NUI
 
         public static void ApplyTheme(Theme theme) => Current = theme;
 
+        /// <summary>The platform's default style of a component type.</summary>
+        public static ViewStyle GetStyle(string styleName) =>
+            styleName == typeof(Components.AppBar).FullName ? new Components.AppBarStyle() : null;
+
         internal static void Reset()
         {
             PlatformThemeId = "org.tizen.default-light-theme";

@@ -17,6 +17,15 @@ namespace Tizen.NUI.Components
 
     public class Button : Control, IHostUserInput
     {
+        public Button()
+        {
+        }
+
+        public Button(ButtonStyle style)
+        {
+            if (style?.Size != null) Size = style.Size;
+        }
+
         private TextLabel textLabel;
 
         public TextLabel TextLabel

@@ -45,6 +45,18 @@ namespace Tizen.NUI
         public Color BackgroundColor { get; set; } = Color.White;
 
         public Layer GetDefaultLayer() => layer;
+
+        private Components.Navigator navigator;
+
+        public Components.Navigator GetDefaultNavigator()
+        {
+            if (navigator == null)
+            {
+                navigator = new Components.Navigator();
+                Add(navigator);
+            }
+            return navigator;
+        }
         public void Add(View view) => layer.Add(view);
         public void Remove(View view) => layer.Remove(view);
         public void Show() => Visible = true;

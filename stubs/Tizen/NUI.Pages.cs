@@ -1,0 +1,154 @@
+// Stand-in for the device: the display toolkit's pages, app bars, list items, scrolling and styles.
+using System;
+using Tizen.NUI.BaseComponents;
+using Tizen.NUI.Components;
+
+namespace Tizen.NUI.BaseComponents
+{
+    public class ViewStyle
+    {
+        public Size Size { get; set; }
+    }
+}
+
+namespace Tizen.NUI.Components
+{
+    public class ButtonStyle : ViewStyle
+    {
+    }
+
+    public class AppBarStyle : ViewStyle
+    {
+        public ButtonStyle BackButton { get; set; } = new ButtonStyle { Size = new Size(48, 48) };
+    }
+
+    public class ScrollableBase : Control
+    {
+        public enum Direction { Horizontal, Vertical }
+
+        public Direction ScrollingDirection { get; set; } = Direction.Vertical;
+        public bool HideScrollbar { get; set; }
+    }
+
+    /// <summary>A list row: icon, text and an extra view side by side.</summary>
+    public class DefaultLinearItem : Button
+    {
+        private View icon, extra;
+
+        public DefaultLinearItem()
+        {
+            HeightSpecification = 108;
+            Layout = new LinearLayout { LinearAlignment = LinearLayout.Alignment.CenterVertical };
+            TextLabel.HeightSpecification = LayoutParamPolicies.WrapContent;
+        }
+
+        public View Icon { get => icon; set => Place(ref icon, value, 0); }
+        public View Extra { get => extra; set => Place(ref extra, value, -1); }
+
+        private void Place(ref View slot, View view, int index)
+        {
+            if (slot != null) Remove(slot);
+            slot = view;
+            if (view == null) return;
+            Add(view);
+            if (index == 0)
+            {
+                children.Remove(view);
+                children.Insert(0, view);
+            }
+        }
+    }
+
+    public class AppBar : Control
+    {
+        private View navigationContent;
+
+        public AppBar()
+        {
+            HeightSpecification = 120;
+            WidthSpecification = LayoutParamPolicies.MatchParent;
+            Layout = new LinearLayout { LinearAlignment = LinearLayout.Alignment.CenterVertical };
+            TitleContent = new TextLabel();
+            Add(TitleContent);
+        }
+
+        public TextLabel TitleContent { get; }
+        public string Title { get => TitleContent.Text; set => TitleContent.Text = value; }
+        public bool AutoNavigationContent { get; set; } = true;
+
+        public View NavigationContent
+        {
+            get => navigationContent;
+            set
+            {
+                if (navigationContent != null) Remove(navigationContent);
+                navigationContent = value;
+                if (value != null)
+                {
+                    Add(value);
+                    children.Remove(value);
+                    children.Insert(0, value);
+                }
+            }
+        }
+
+        internal override string HostText => Title;
+    }
+
+    public class Page : Control
+    {
+        public Navigator Navigator => GetParent() as Navigator;
+    }
+
+    public class ContentPage : Page
+    {
+        private AppBar appBar;
+        private View content;
+
+        public ContentPage()
+        {
+            WidthSpecification = LayoutParamPolicies.MatchParent;
+            HeightSpecification = LayoutParamPolicies.MatchParent;
+            Layout = new LinearLayout { LinearOrientation = LinearLayout.Orientation.Vertical };
+        }
+
+        public AppBar AppBar { get => appBar; set => Set(ref appBar, value); }
+        public View Content { get => content; set => Set(ref content, value); }
+
+        private void Set<T>(ref T slot, T view) where T : View
+        {
+            if (slot != null) Remove(slot);
+            slot = view;
+            if (view == null) return;
+            Add(view);
+            if (appBar != null)
+            {
+                children.Remove(appBar);
+                children.Insert(0, appBar);
+            }
+        }
+    }
+
+    /// <summary>A stack of pages; all pushed pages stay children, the last on top.</summary>
+    public class Navigator : Control
+    {
+        public Navigator()
+        {
+            WidthSpecification = LayoutParamPolicies.MatchParent;
+            HeightSpecification = LayoutParamPolicies.MatchParent;
+        }
+
+        public int PageCount => children.Count;
+
+        public Page Peek() => children.Count > 0 ? (Page)children[children.Count - 1] : null;
+
+        public void Push(Page page) => Add(page);
+
+        public Page Pop()
+        {
+            Page top = Peek() ?? throw new InvalidOperationException("no page to pop");
+            Remove(top);
+            return top;
+        }
+    }
+}
