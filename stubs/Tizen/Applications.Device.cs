@@ -12,11 +12,14 @@ namespace Tizen.Applications
     {
         internal static readonly List<Package> Packages = new List<Package>();
         internal static readonly List<ApplicationInfo> Apps = new List<ApplicationInfo>();
+        internal static readonly Dictionary<string, string> Preferences = new Dictionary<string, string>();
 
         internal static void Load()
         {
             Packages.Clear();
             Apps.Clear();
+            Preferences.Clear();
+            ApplicationManager.Reset();
             string path = Environment.GetEnvironmentVariable("TIZEN_DEVICE_DATA");
             if (string.IsNullOrEmpty(path)) path = Path.Combine(AppContext.BaseDirectory, "device.txt");
             foreach (string line in File.ReadLines(path))
@@ -26,6 +29,10 @@ namespace Tizen.Applications
                 if (w.Length >= 6 && w[0] == "package")
                 {
                     Packages.Add(new Package(w[1], w[2] == "1", w[4], Rest(5)));
+                }
+                else if (w.Length >= 2 && w[0] == "preference")
+                {
+                    Preferences[w[1]] = Rest(2);
                 }
                 else if (w.Length >= 6 && w[0] == "app")
                 {
@@ -69,6 +76,37 @@ namespace Tizen.Applications
     {
         public static Package GetPackage(string packageId) =>
             Device.Packages.FirstOrDefault(p => p.Id == packageId) ?? throw new ArgumentException("no package " + packageId);
+
+        /// <summary>Removes the package and its applications from the device.</summary>
+        public static bool Uninstall(string packageId)
+        {
+            Package package = Device.Packages.FirstOrDefault(p => p.Id == packageId);
+            if (package == null)
+            {
+                return false;
+            }
+            foreach (ApplicationInfo app in package.GetApplications())
+            {
+                ApplicationManager.SetRunning(app, false);
+                Device.Apps.Remove(app);
+            }
+            Device.Packages.Remove(package);
+            Console.WriteLine("host: package uninstalled " + packageId);
+            return true;
+        }
+    }
+
+    /// <summary>The program's own key and value store, starting from the device data's preference lines.</summary>
+    public static class Preference
+    {
+        public static bool Contains(string key) => Device.Preferences.ContainsKey(key);
+
+        public static T Get<T>(string key) =>
+            Device.Preferences.TryGetValue(key, out string value) ? (T)(object)value : throw new KeyNotFoundException("no preference " + key);
+
+        public static void Set(string key, object value) => Device.Preferences[key] = value?.ToString();
+
+        public static void Remove(string key) => Device.Preferences.Remove(key);
     }
 
     public class ApplicationRunningContext
@@ -81,15 +119,54 @@ namespace Tizen.Applications
         public string PackageId => app.PackageId;
         public bool IsTerminated => !app.Running;
 
-        public void Terminate()
-        {
-            app.Running = false;
-            Console.WriteLine("host: app terminated " + app.ApplicationId);
-        }
+        public void Terminate() => ApplicationManager.SetRunning(app, false);
+    }
+
+    public class ApplicationLaunchedEventArgs : EventArgs
+    {
+        public ApplicationRunningContext ApplicationRunningContext { get; internal set; }
+    }
+
+    public class ApplicationTerminatedEventArgs : EventArgs
+    {
+        public ApplicationRunningContext ApplicationRunningContext { get; internal set; }
     }
 
     public static class ApplicationManager
     {
+        public static event EventHandler<ApplicationLaunchedEventArgs> ApplicationLaunched;
+        public static event EventHandler<ApplicationTerminatedEventArgs> ApplicationTerminated;
+
+        internal static void Reset()
+        {
+            ApplicationLaunched = null;
+            ApplicationTerminated = null;
+        }
+
+        internal static void SetRunning(ApplicationInfo app, bool running)
+        {
+            if (app.Running == running)
+            {
+                return;
+            }
+            app.Running = running;
+            var context = new ApplicationRunningContext(app);
+            if (running)
+            {
+                ApplicationLaunched?.Invoke(null, new ApplicationLaunchedEventArgs { ApplicationRunningContext = context });
+            }
+            else
+            {
+                Console.WriteLine("host: app terminated " + app.ApplicationId);
+                ApplicationTerminated?.Invoke(null, new ApplicationTerminatedEventArgs { ApplicationRunningContext = context });
+            }
+        }
+
+        public static ApplicationInfo GetInstalledApplication(string applicationId) =>
+            Device.Apps.FirstOrDefault(a => a.ApplicationId == applicationId) ?? throw new ArgumentException("no application " + applicationId);
+
+        public static bool IsRunning(string applicationId) => Device.Apps.Any(a => a.ApplicationId == applicationId && a.Running);
+
         public static Task<IEnumerable<ApplicationRunningContext>> GetAllRunningApplicationsAsync() =>
             Task.FromResult<IEnumerable<ApplicationRunningContext>>(Device.Apps.Where(a => a.Running).Select(a => new ApplicationRunningContext(a)).ToList());
     }

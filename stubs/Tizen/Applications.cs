@@ -28,6 +28,22 @@ namespace Tizen.Applications
     public class AppControl
     {
         public ExtraDataCollection ExtraData { get; } = new ExtraDataCollection();
+        public string ApplicationId { get; set; }
+        public string Operation { get; set; }
+
+        /// <summary>The device launches the application: it is running from then on.</summary>
+        public static void SendLaunchRequest(AppControl launchRequest)
+        {
+            ApplicationInfo app = Device.Apps.Find(a => a.ApplicationId == launchRequest.ApplicationId)
+                ?? throw new InvalidOperationException("no application " + launchRequest.ApplicationId);
+            var extra = new List<string>();
+            foreach (var item in launchRequest.ExtraData.Items)
+            {
+                extra.Add(item.Key + "=" + (item.Value is IEnumerable<string> list && !(item.Value is string) ? string.Join(",", list) : item.Value));
+            }
+            Console.WriteLine(("host: launch " + app.ApplicationId + " " + string.Join(" ", extra)).TrimEnd());
+            ApplicationManager.SetRunning(app, true);
+        }
 
         public class ExtraDataCollection
         {

@@ -62,6 +62,8 @@ namespace Tizen.NUI
         private static void Execute(NUIApplication app, string[] w)
         {
             string Arg(int i) => i < w.Length ? w[i] : throw new HostCommandException("missing argument for " + w[0]);
+            // A PATH may hold spaces (a text): it is all the words between the command and its last arguments.
+            string Path(int after) => w.Length > 1 + after ? string.Join(" ", w[1..^after]) : throw new HostCommandException("missing argument for " + w[0]);
             switch (w[0])
             {
                 case "dump":
@@ -71,15 +73,15 @@ namespace Tizen.NUI
                     Window.Instance.RaiseKey(new Key(Arg(1), Arg(2) == "up" ? Key.StateType.Up : Key.StateType.Down));
                     break;
                 case "touch":
-                    Touch(Arg(1), Arg(2) == "up" ? PointStateType.Up : PointStateType.Down);
+                    Touch(Path(1), w[^1] == "up" ? PointStateType.Up : PointStateType.Down);
                     break;
                 case "click":
-                    Click(Find(Arg(1)));
+                    Click(Find(Path(0)));
                     break;
                 case "longpress":
                     {
-                        View view = Find(Arg(1));
-                        var state = Arg(2) == "finished" ? Gesture.StateType.Finished : Gesture.StateType.Started;
+                        View view = Find(Path(1));
+                        var state = w[^1] == "finished" ? Gesture.StateType.Finished : Gesture.StateType.Started;
                         foreach (var d in Detectors.OfType<LongPressGestureDetector>().Where(d => d.views.Contains(view)).ToList())
                         {
                             d.Raise(view, new LongPressGesture { State = state, ScreenPoint = Center(view), LocalPoint = new Vector2(view.width / 2, view.height / 2) });
@@ -88,8 +90,8 @@ namespace Tizen.NUI
                     }
                 case "pan":
                     {
-                        View view = Find(Arg(1));
-                        var gesture = new PanGesture { State = Gesture.StateType.Continuing, ScreenDisplacement = new Vector2(Number(Arg(2)), Number(Arg(3))) };
+                        View view = Find(Path(2));
+                        var gesture = new PanGesture { State = Gesture.StateType.Continuing, ScreenDisplacement = new Vector2(Number(w[^2]), Number(w[^1])) };
                         foreach (var d in Detectors.OfType<PanGestureDetector>().Where(d => d.views.Contains(view)).ToList())
                         {
                             d.Raise(view, gesture);
@@ -97,10 +99,10 @@ namespace Tizen.NUI
                         break;
                     }
                 case "select":
-                    (Find(Arg(1)) as IHostUserInput ?? throw new HostCommandException(w[1] + " cannot be selected")).Select(Arg(2) == "true");
+                    (Find(Path(1)) as IHostUserInput ?? throw new HostCommandException(w[1] + " cannot be selected")).Select(w[^1] == "true");
                     break;
                 case "slide":
-                    (Find(Arg(1)) as IHostUserInput ?? throw new HostCommandException(w[1] + " cannot slide")).Slide(Number(Arg(2)));
+                    (Find(Path(1)) as IHostUserInput ?? throw new HostCommandException(w[1] + " cannot slide")).Slide(Number(w[^1]));
                     break;
                 case "appcontrol":
                     app.ReceiveAppControl(w.Skip(1));
@@ -334,6 +336,7 @@ namespace Tizen.NUI
                     line.Append(FormattableString.Invariant($" size={view.width}x{view.height} pos={view.ax},{view.ay}"));
                     if (view.Opacity != 1.0f) line.Append(" opacity=").Append(view.Opacity.ToString(CultureInfo.InvariantCulture));
                     if (view.BackgroundColor != null) line.Append(" bg=").Append(view.BackgroundColor);
+                    if (view.CornerRadius is Vector4 r) line.Append(FormattableString.Invariant($" radius={r.X},{r.Y},{r.Z},{r.W}"));
                     if (!view.Visible) line.Append(" visible=False");
                     if (!view.IsEnabled) line.Append(" enabled=False");
                     view.DumpExtra(line);

@@ -152,7 +152,9 @@ namespace Tizen.NUI
 
         /// <summary>The platform's default style of a component type.</summary>
         public static ViewStyle GetStyle(string styleName) =>
-            styleName == typeof(Components.AppBar).FullName ? new Components.AppBarStyle() : null;
+            styleName == typeof(Components.AppBar).FullName ? new Components.AppBarStyle()
+            : styleName == typeof(Components.Scrollbar).FullName ? new Components.ScrollbarStyle { ThumbColor = new Color("#000000"), TrackThickness = 6 }
+            : null;
 
         internal static void Reset()
         {

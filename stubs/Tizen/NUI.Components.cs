@@ -23,8 +23,26 @@ namespace Tizen.NUI.Components
 
         public Button(ButtonStyle style)
         {
-            if (style?.Size != null) Size = style.Size;
+            style?.ApplyTo(this);
         }
+
+        private ImageView icon;
+
+        public ImageView Icon
+        {
+            get
+            {
+                if (icon == null)
+                {
+                    icon = new ImageView();
+                    Add(icon);
+                }
+                return icon;
+            }
+        }
+
+        public string IconURL { get => icon?.ResourceUrl; set => Icon.ResourceUrl = value; }
+        public Color TextColor { get => textLabel?.TextColor; set => TextLabel.TextColor = value; }
 
         private TextLabel textLabel;
 
@@ -164,10 +182,14 @@ namespace Tizen.NUI.Components
         public View Content { get; }
         public View ActionContent { get; }
 
+        private IEnumerable<View> actions;
+
         public IEnumerable<View> Actions
         {
+            get => actions;
             set
             {
+                actions = value;
                 foreach (View old in new List<View>(ActionContent.Children)) ActionContent.Remove(old);
                 foreach (View action in value) ActionContent.Add(action);
             }

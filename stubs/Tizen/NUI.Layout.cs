@@ -54,13 +54,19 @@ namespace Tizen.NUI
 
         private bool Horizontal => LinearOrientation == Orientation.Horizontal;
 
+        public HorizontalAlignment HorizontalAlignment { set => LinearAlignment = value == HorizontalAlignment.Center ? Alignment.Center : LinearAlignment; }
+        public VerticalAlignment VerticalAlignment { set => LinearAlignment = value == VerticalAlignment.Center ? Alignment.Center : LinearAlignment; }
+
+        private static List<View> Laid(View owner) => owner.children.FindAll(c => !c.ExcludeLayouting);
+
         internal override Size MeasureChildren(View owner, float innerWidth, float innerHeight)
         {
             float main = Horizontal ? innerWidth : innerHeight;
             float cross = Horizontal ? innerHeight : innerWidth;
             float used = 0, most = 0;
             var filling = new List<View>();
-            foreach (View child in owner.children)
+            List<View> children = Laid(owner);
+            foreach (View child in children)
             {
                 int? spec = Horizontal ? child.widthSpec : child.heightSpec;
                 if (spec == LayoutParamPolicies.MatchParent)
@@ -71,14 +77,14 @@ namespace Tizen.NUI
                 Host.Measure(child, innerWidth, innerHeight);
                 used += MainSize(child);
             }
-            float gaps = Math.Max(0, owner.children.Count - 1) * (Horizontal ? CellPadding.Width : CellPadding.Height);
+            float gaps = Math.Max(0, children.Count - 1) * (Horizontal ? CellPadding.Width : CellPadding.Height);
             foreach (View child in filling)
             {
                 float share = Math.Max(0, (main - used - gaps) / filling.Count - MainMargins(child));
                 if (Horizontal) Host.Measure(child, share, innerHeight); else Host.Measure(child, innerWidth, share);
                 used += MainSize(child);
             }
-            foreach (View child in owner.children)
+            foreach (View child in children)
             {
                 most = Math.Max(most, Horizontal ? child.height + child.Margin.Top + child.Margin.Bottom : child.width + child.Margin.Start + child.Margin.End);
             }
@@ -95,18 +101,21 @@ namespace Tizen.NUI
             float main = Horizontal ? innerWidth : innerHeight;
             float cross = Horizontal ? innerHeight : innerWidth;
             float used = 0;
-            foreach (View child in owner.children) used += MainSize(child);
+            List<View> children = Laid(owner);
+            foreach (View child in children) used += MainSize(child);
             float gap = Horizontal ? CellPadding.Width : CellPadding.Height;
-            used += Math.Max(0, owner.children.Count - 1) * gap;
+            used += Math.Max(0, children.Count - 1) * gap;
 
             Alignment a = LinearAlignment;
-            bool mainCenter = a == Alignment.Center || a == (Horizontal ? Alignment.CenterHorizontal : Alignment.CenterVertical);
-            bool mainEnd = a == (Horizontal ? Alignment.End : Alignment.Bottom);
+            // A scrolling view's content is as long as its children: no room to align them in.
+            bool scrolls = owner is Components.ScrollableBase;
+            bool mainCenter = !scrolls && (a == Alignment.Center || a == (Horizontal ? Alignment.CenterHorizontal : Alignment.CenterVertical));
+            bool mainEnd = !scrolls && a == (Horizontal ? Alignment.End : Alignment.Bottom);
             bool crossCenter = a == Alignment.Center || a == (Horizontal ? Alignment.CenterVertical : Alignment.CenterHorizontal);
             bool crossEnd = a == (Horizontal ? Alignment.Bottom : Alignment.End);
 
             float pos = mainCenter ? (main - used) / 2 : mainEnd ? main - used : 0;
-            foreach (View child in owner.children)
+            foreach (View child in children)
             {
                 Extents m = child.Margin;
                 float size = Horizontal ? child.height : child.width;

@@ -3,31 +3,35 @@ using System;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
 
-namespace Tizen.NUI.BaseComponents
-{
-    public class ViewStyle
-    {
-        public Size Size { get; set; }
-    }
-}
-
 namespace Tizen.NUI.Components
 {
-    public class ButtonStyle : ViewStyle
-    {
-    }
-
-    public class AppBarStyle : ViewStyle
-    {
-        public ButtonStyle BackButton { get; set; } = new ButtonStyle { Size = new Size(48, 48) };
-    }
-
     public class ScrollableBase : Control
     {
         public enum Direction { Horizontal, Vertical }
 
+        private Scrollbar scrollbar;
+
         public Direction ScrollingDirection { get; set; } = Direction.Vertical;
         public bool HideScrollbar { get; set; }
+        public bool FadeScrollbar { get; set; }
+
+        /// <summary>Shown over the content, outside its layout.</summary>
+        public Scrollbar Scrollbar
+        {
+            get => scrollbar;
+            set
+            {
+                if (scrollbar != null) Remove(scrollbar);
+                scrollbar = value;
+                if (value != null)
+                {
+                    value.ExcludeLayouting = true;
+                    Add(value);
+                    children.Remove(value);
+                    children.Insert(0, value);
+                }
+            }
+        }
     }
 
     /// <summary>A list row: icon, text and an extra view side by side.</summary>

@@ -22,6 +22,7 @@ namespace Tizen.NUI
         public float Y { get; set; }
         public float Z { get; set; }
         public float W { get; set; }
+        public static implicit operator Vector4(float value) => new Vector4(value, value, value, value);
         public float R => X;
         public float G => Y;
         public float B => Z;
@@ -93,6 +94,15 @@ namespace Tizen.NUI
         public int Width { get; set; }
         public int Height { get; set; }
         public static implicit operator Size2D(Size s) => new Size2D((int)s.Width, (int)s.Height);
+    }
+
+    public class Rectangle
+    {
+        public Rectangle(int x, int y, int width, int height) { X = x; Y = y; Width = width; Height = height; }
+        public int X { get; set; }
+        public int Y { get; set; }
+        public int Width { get; set; }
+        public int Height { get; set; }
     }
 
     public class Extents

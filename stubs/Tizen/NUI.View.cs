@@ -5,7 +5,7 @@ using System.Text;
 
 namespace Tizen.NUI
 {
-    public class Disposable : IDisposable
+    public class Disposable : Binding.BindableObject, IDisposable
     {
         protected internal bool Disposed { get; private set; }
 
@@ -79,14 +79,30 @@ namespace Tizen.NUI.BaseComponents
             child.parent?.Remove(child);
             children.Add(child);
             child.parent = this;
+            child.ApplyBindings();
+            if (child.IsOnWindow) child.AddedToWindow?.Invoke(child, EventArgs.Empty);
         }
 
         public virtual void Remove(View child)
         {
+            bool wasOnWindow = child.IsOnWindow;
             if (children.Remove(child))
             {
                 child.parent = null;
+                if (wasOnWindow) child.RemovedFromWindow?.Invoke(child, EventArgs.Empty);
             }
+        }
+
+        internal override Binding.BindableObject BindingParent => parent;
+        internal override IEnumerable<Binding.BindableObject> BindingChildren => children.ToArray();
+
+        public event EventHandler AddedToWindow;
+        public event EventHandler RemovedFromWindow;
+        public event EventHandler<VisibilityChangedEventArgs> VisibilityChanged;
+
+        public class VisibilityChangedEventArgs : EventArgs
+        {
+            public bool Visibility { get; internal set; }
         }
 
         public void Unparent() => parent?.Remove(this);
@@ -188,8 +204,17 @@ namespace Tizen.NUI.BaseComponents
         public Color BorderlineColor { get; set; }
         public float Opacity { get; set; } = 1.0f;
         public bool Visible { get; private set; } = true;
-        public void Show() => Visible = true;
-        public void Hide() => Visible = false;
+        public void Show() => SetVisible(true);
+        public void Hide() => SetVisible(false);
+
+        private void SetVisible(bool visible)
+        {
+            Visible = visible;
+            VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs { Visibility = visible });
+        }
+
+        public bool AllowOnlyOwnTouch { get; set; }
+        public bool ExcludeLayouting { get; set; }
         public bool Sensitive { get; set; } = true;
         public virtual bool IsEnabled { get; set; } = true;
         public bool DispatchParentTouchEvents { get; set; } = true;
@@ -266,10 +291,12 @@ namespace Tizen.NUI.BaseComponents
 
     public class ImageView : View
     {
+        public static readonly Binding.BindableProperty ResourceUrlProperty = Binding.BindableProperty.Create(nameof(ResourceUrl), typeof(string), typeof(ImageView));
+
         public ImageView() { }
         public ImageView(string url) { ResourceUrl = url; }
 
-        public string ResourceUrl { get; set; }
+        public string ResourceUrl { get => (string)GetValue(ResourceUrlProperty); set => SetValue(ResourceUrlProperty, value); }
 
         internal override void DumpExtra(StringBuilder line)
         {

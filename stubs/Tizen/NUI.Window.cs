@@ -68,6 +68,9 @@ namespace Tizen.NUI
 
         public void SetTransparency(bool transparent) => Transparent = transparent;
 
+        public void SetInputRegion(Rectangle region) =>
+            Console.WriteLine($"host: input region {region.X},{region.Y} {region.Width}x{region.Height}");
+
         public void SetAvailableOrientations(List<WindowOrientation> orientations)
         {
         }
