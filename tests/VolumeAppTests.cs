@@ -15,7 +15,7 @@ namespace Tests
 
         private class ProbeProgram : VolumeApp.Program
         {
-            public Size ThumbWhileSliding;
+            public Tizen.NUI.Size ThumbWhileSliding;
 
             protected override void OnCreate()
             {

@@ -17,9 +17,6 @@ namespace Tizen.NUI
         internal static readonly List<GestureDetector> Detectors = new List<GestureDetector>();
         internal static bool ExitRequested;
 
-        /// <summary>Commands that later parts of the device add (camera frames, ...).</summary>
-        internal static readonly Dictionary<string, Action<string[]>> Extensions = new Dictionary<string, Action<string[]>>();
-
         internal static event Action Resetting;
 
         internal static void Reset()
@@ -33,6 +30,7 @@ namespace Tizen.NUI
             ThemeManager.Reset();
             NUIGadgetManager.Reset();
             Tizen.Applications.Device.Load();
+            Tizen.Multimedia.Camera.Reset();
             Resetting?.Invoke();
         }
 
@@ -125,13 +123,11 @@ namespace Tizen.NUI
                 case "resume":
                     app.HostResume();
                     break;
-                default:
-                    if (!Extensions.TryGetValue(w[0], out Action<string[]> extension))
-                    {
-                        throw new HostCommandException("unknown command " + w[0]);
-                    }
-                    extension(w);
+                case "frame":
+                    Tizen.Multimedia.Camera.DeliverFrame(Path(0));
                     break;
+                default:
+                    throw new HostCommandException("unknown command " + w[0]);
             }
         }
 
@@ -167,6 +163,10 @@ namespace Tizen.NUI
             if (!(view is IHostUserInput input))
             {
                 throw new HostCommandException(view.GetType().Name + " cannot be clicked");
+            }
+            if (!Shown(view))
+            {
+                throw new HostCommandException(view.GetType().Name + " is not shown");
             }
             if (view.IsEnabled)
             {
@@ -217,9 +217,19 @@ namespace Tizen.NUI
             }
         }
 
+        internal static bool Shown(View view)
+        {
+            for (View v = view; v != null; v = v.parent)
+            {
+                if (!v.Visible) return false;
+            }
+            return true;
+        }
+
+        /// <summary>The view at an index path, else the first shown one with that name, text or title, else a hidden one.</summary>
         internal static View Find(string path)
         {
-            var all = Walk().ToList();
+            var all = Walk().OrderBy(e => Shown(e.view) ? 0 : 1).ToList();
             var hit = all.FirstOrDefault(e => e.path == path).view
                 ?? all.FirstOrDefault(e => e.view.Name == path).view
                 ?? all.FirstOrDefault(e => e.view.HostText == path).view;

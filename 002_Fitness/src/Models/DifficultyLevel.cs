@@ -1,0 +1,9 @@
+namespace Fitness.Models
+{
+    public enum DifficultyLevel
+    {
+        Easy,
+        Medium,
+        Hard,
+    }
+}

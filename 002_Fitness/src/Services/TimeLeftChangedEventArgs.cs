@@ -1,0 +1,9 @@
+using System;
+
+namespace Fitness.Services
+{
+    public class TimeLeftChangedEventArgs : EventArgs
+    {
+        public TimeSpan TimeLeft { get; internal set; }
+    }
+}
