@@ -61,6 +61,23 @@ namespace Tests
         }
 
         [Fact]
+        public void PrivacyLibrariesAnswerByDeviceDataAndErrorsBecomeExceptions()
+        {
+            UseFreshDeviceData();
+            Assert.Equal("Accounts", SettingPrivacy.API.PrivilegeChecker.GetPrivacyDisplay("http://tizen.org/privacy/account"));
+            Assert.Throws<ArgumentException>(() => SettingPrivacy.API.PrivilegeChecker.GetPrivacyDisplay("http://tizen.org/privacy/none"));
+            Assert.True(SettingPrivacy.API.PrivilegeChecker.IsUserSettable("org.example.maps", "http://tizen.org/privacy/location"));
+            Assert.False(SettingPrivacy.API.PrivilegeChecker.IsUserSettable("org.example.contacts", "http://tizen.org/privacy/account"));
+            var packages = SettingPrivacy.API.PrivilegeChecker.GetPackageListByPrivacy(0, "http://tizen.org/privacy/calendar");
+            Assert.Empty(packages.Data);
+            packages.Free();
+            IntPtr filter = SettingPrivacy.API.SecurityManager.PolicyEntryNew();
+            SettingPrivacy.API.SecurityManager.PolicyEntrySetApplication(filter, "org.example.none");
+            Assert.Null(SettingPrivacy.API.SecurityManager.GetPolicy(filter));
+            SettingPrivacy.API.SecurityManager.PolicyEntryFree(filter);
+        }
+
+        [Fact]
         public void P4_BackOrEscapeExits()
         {
             Assert.Single(Dumps(Run("dump\nkey XF86Back down\ndump\n")));
