@@ -52,9 +52,6 @@ namespace Tizen.NUI.BaseComponents
 {
     public class View : BaseHandle
     {
-        public const int LayoutParamPolicies_MatchParent = -1;
-        public const int LayoutParamPolicies_WrapContent = -2;
-
         internal View parent;
         internal readonly List<View> children = new List<View>();
         internal readonly Dictionary<string, object> attached = new Dictionary<string, object>();
@@ -119,24 +116,24 @@ namespace Tizen.NUI.BaseComponents
         // Geometry
         public int WidthSpecification
         {
-            get => widthSpec ?? LayoutParamPolicies_WrapContent;
+            get => widthSpec ?? LayoutParamPolicies.WrapContent;
             set { widthSpec = value; if (value >= 0) width = value; }
         }
 
         public int HeightSpecification
         {
-            get => heightSpec ?? LayoutParamPolicies_WrapContent;
+            get => heightSpec ?? LayoutParamPolicies.WrapContent;
             set { heightSpec = value; if (value >= 0) height = value; }
         }
 
         public ResizePolicyType WidthResizePolicy
         {
-            set => widthSpec = value == ResizePolicyType.FillToParent ? LayoutParamPolicies_MatchParent : value == ResizePolicyType.FitToChildren ? LayoutParamPolicies_WrapContent : widthSpec;
+            set => widthSpec = value == ResizePolicyType.FillToParent ? LayoutParamPolicies.MatchParent : value == ResizePolicyType.FitToChildren ? LayoutParamPolicies.WrapContent : widthSpec;
         }
 
         public ResizePolicyType HeightResizePolicy
         {
-            set => heightSpec = value == ResizePolicyType.FillToParent ? LayoutParamPolicies_MatchParent : value == ResizePolicyType.FitToChildren ? LayoutParamPolicies_WrapContent : heightSpec;
+            set => heightSpec = value == ResizePolicyType.FillToParent ? LayoutParamPolicies.MatchParent : value == ResizePolicyType.FitToChildren ? LayoutParamPolicies.WrapContent : heightSpec;
         }
 
         public float SizeWidth { get => width; set => WidthSpecification = (int)value; }
