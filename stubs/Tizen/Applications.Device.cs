@@ -28,7 +28,7 @@ namespace Tizen.Applications
                 string Rest(int from) => string.Join(" ", w.Skip(from));
                 if (w.Length >= 6 && w[0] == "package")
                 {
-                    Packages.Add(new Package(w[1], w[2] == "1", w[4], Rest(5)));
+                    Packages.Add(new Package(w[1], w[4], Rest(5)));
                 }
                 else if (w.Length >= 2 && w[0] == "preference")
                 {
@@ -44,15 +44,14 @@ namespace Tizen.Applications
 
     public class Package
     {
-        internal Package(string id, bool preloaded, string iconPath, string label)
+        internal Package(string id, string iconPath, string label)
         {
-            Id = id; IsPreloaded = preloaded; IconPath = iconPath; Label = label;
+            Id = id; IconPath = iconPath; Label = label;
         }
 
         public string Id { get; }
         public string Label { get; }
         public string IconPath { get; }
-        public bool IsPreloaded { get; }
 
         public IEnumerable<ApplicationInfo> GetApplications() => Device.Apps.Where(a => a.PackageId == Id).ToList();
     }

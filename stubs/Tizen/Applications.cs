@@ -61,8 +61,6 @@ namespace Tizen.Applications
                 }
                 return (T)value;
             }
-
-            public bool Exists(string key) => Items.ContainsKey(key);
         }
     }
 

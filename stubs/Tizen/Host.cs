@@ -82,7 +82,7 @@ namespace Tizen.NUI
                         var state = w[^1] == "finished" ? Gesture.StateType.Finished : Gesture.StateType.Started;
                         foreach (var d in Detectors.OfType<LongPressGestureDetector>().Where(d => d.views.Contains(view)).ToList())
                         {
-                            d.Raise(view, new LongPressGesture { State = state, ScreenPoint = Center(view), LocalPoint = new Vector2(view.width / 2, view.height / 2) });
+                            d.Raise(view, new LongPressGesture { State = state });
                         }
                         break;
                     }
@@ -133,21 +133,15 @@ namespace Tizen.NUI
 
         internal static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-        private static Vector2 Center(View view)
-        {
-            Position p = view.ScreenPosition;
-            return new Vector2(p.X + view.width / 2, p.Y + view.height / 2);
-        }
-
         private static void Touch(string path, PointStateType state)
         {
             if (path == "window")
             {
-                Window.Instance.RaiseTouch(new Touch(state, new Vector2(0, 0), new Vector2(0, 0)));
+                Window.Instance.RaiseTouch(new Touch(state));
                 return;
             }
             View view = Find(path);
-            var touch = new Touch(state, Center(view), new Vector2(view.width / 2, view.height / 2));
+            var touch = new Touch(state);
             for (View v = view; v != null; v = v.parent)
             {
                 if (v.RaiseTouch(touch))

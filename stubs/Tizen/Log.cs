@@ -3,12 +3,10 @@ namespace Tizen
 {
     public static class Log
     {
-        public static void Verbose(string tag, string message, string file = "", string func = "", int line = 0) => Write('V', tag, message);
         public static void Debug(string tag, string message, string file = "", string func = "", int line = 0) => Write('D', tag, message);
         public static void Info(string tag, string message, string file = "", string func = "", int line = 0) => Write('I', tag, message);
         public static void Warn(string tag, string message, string file = "", string func = "", int line = 0) => Write('W', tag, message);
         public static void Error(string tag, string message, string file = "", string func = "", int line = 0) => Write('E', tag, message);
-        public static void Fatal(string tag, string message, string file = "", string func = "", int line = 0) => Write('F', tag, message);
 
         private static void Write(char level, string tag, string message)
         {

@@ -49,7 +49,6 @@ namespace Tizen.NUI
         public static Color Transparent => new Color(0, 0, 0, 0);
         public static Color White => new Color(1, 1, 1, 1);
         public static Color Black => new Color(0, 0, 0, 1);
-        public static Color Red => new Color(1, 0, 0, 1);
 
         public static implicit operator Vector4(Color c) => c == null ? null : new Vector4(c.R, c.G, c.B, c.A);
         public static implicit operator Color(Vector4 v) => v == null ? null : new Color(v.X, v.Y, v.Z, v.W);

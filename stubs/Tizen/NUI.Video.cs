@@ -10,7 +10,6 @@ namespace Tizen.NUI.BaseComponents
         internal bool Playing { get; private set; }
 
         public void Play() => Playing = true;
-        public void Pause() => Playing = false;
         public void Stop() => Playing = false;
 
         internal override void DumpExtra(StringBuilder line)

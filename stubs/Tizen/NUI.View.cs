@@ -37,14 +37,9 @@ namespace Tizen.NUI
     public class Touch
     {
         private readonly PointStateType state;
-        private readonly Vector2 screen;
-        private readonly Vector2 local;
 
-        internal Touch(PointStateType state, Vector2 screen, Vector2 local) { this.state = state; this.screen = screen; this.local = local; }
-        public uint GetPointCount() => 1;
+        internal Touch(PointStateType state) { this.state = state; }
         public PointStateType GetState(uint point) => state;
-        public Vector2 GetScreenPosition(uint point) => screen;
-        public Vector2 GetLocalPosition(uint point) => local;
     }
 }
 

@@ -124,7 +124,6 @@ namespace Tizen.NUI
     public class Timer : BaseHandle
     {
         internal long due;
-        private bool running;
 
         public Timer(uint milliSec)
         {
@@ -141,7 +140,6 @@ namespace Tizen.NUI
 
         public void Start()
         {
-            running = true;
             due = Host.Clock + Interval;
             if (!Host.Timers.Contains(this))
             {
@@ -151,11 +149,8 @@ namespace Tizen.NUI
 
         public void Stop()
         {
-            running = false;
             Host.Timers.Remove(this);
         }
-
-        public bool IsRunning() => running;
 
         internal void Fire()
         {
@@ -201,7 +196,6 @@ namespace Tizen.NUI
     public class PanGesture : Gesture
     {
         public Vector2 ScreenDisplacement { get; internal set; }
-        public Vector2 Displacement => ScreenDisplacement;
     }
 
     public class PanGestureDetector : GestureDetector
@@ -219,8 +213,6 @@ namespace Tizen.NUI
 
     public class LongPressGesture : Gesture
     {
-        public Vector2 ScreenPoint { get; internal set; }
-        public Vector2 LocalPoint { get; internal set; }
     }
 
     public class LongPressGestureDetector : GestureDetector
