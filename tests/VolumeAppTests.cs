@@ -50,10 +50,13 @@ namespace Tests
         [Fact]
         public void V3_VolumeKeyStepsSliderAndHoldsWindowUntilKeyUp()
         {
-            var dumps = Dumps(Run(new VolumeApp.Program(),
-                "wait 4000\nkey XF86AudioRaiseVolume down\nwait 5000\ndump\nkey XF86AudioRaiseVolume up\nwait 4000\ndump\nkey XF86AudioLowerVolume down\ndump\n"));
+            string output = Run(new VolumeApp.Program(),
+                "wait 4000\nkey XF86AudioRaiseVolume down\nwait 5000\ndump\nkey XF86AudioRaiseVolume up\nwait 4000\ndump\nkey XF86AudioLowerVolume down\ndump\n");
+            var dumps = Dumps(output);
             Assert.Contains("visible=True raised=True", dumps[0]);
             Assert.Contains("value=8 ", Line(dumps[0], Slider));
+            Assert.Contains("host: volume media 8", output);
+            Assert.EndsWith("Volume_34-66.png", Line(dumps[0], "0/0/0").Trim());
             Assert.Contains("raised=False", dumps[1]);
             Assert.Contains("value=7 ", Line(dumps[2], Slider));
         }
@@ -78,7 +81,8 @@ namespace Tests
                 "slide 0/0/1 15\ndump\nclick Cancel\nslide 0/0/1 14\ndump\nclick Increase\nslide 0/0/1 15\ndump\n"));
             Assert.Contains("enabled=False value=13 ", Line(dumps[0], Slider));
             Assert.Contains("AlertDialog", dumps[0]);
-            Assert.Contains("AlertDialog", dumps[1]);
+            Assert.Contains("TextLabel 0/1/2/0/0 text=\"Cancel\"", dumps[1]);
+            Assert.Contains("TextLabel 0/1/2/1/0 text=\"Increase\"", dumps[1]);
             Assert.Contains("value=13 ", Line(dumps[1], Slider));
             Assert.DoesNotContain("AlertDialog", dumps[2]);
             Assert.Contains("value=15 ", Line(dumps[2], Slider));
@@ -88,17 +92,20 @@ namespace Tests
         [Fact]
         public void V5_TouchOutsideRemovesWarningAndLowersWindow()
         {
-            var dumps = Dumps(Run(new VolumeApp.Program(), "appcontrol\nslide 0/0/1 15\ntouch window down\ndump\n"));
-            Assert.DoesNotContain("AlertDialog", dumps[0]);
-            Assert.Contains("raised=False", dumps[0].Split('\n')[0]);
-            Assert.DoesNotContain("enabled=False", Line(dumps[0], Slider));
+            var dumps = Dumps(Run(new VolumeApp.Program(), "appcontrol\nslide 0/0/1 15\ntouch 0/1 down\ndump\ntouch window down\ndump\n"));
+            Assert.Contains("AlertDialog", dumps[0]);
+            Assert.Contains("raised=True", dumps[0].Split('\n')[0]);
+            Assert.DoesNotContain("AlertDialog", dumps[1]);
+            Assert.Contains("raised=False", dumps[1].Split('\n')[0]);
+            Assert.DoesNotContain("enabled=False", Line(dumps[1], Slider));
         }
 
         [Fact]
         public void V6_OutsideVolumeChangeMovesSlider()
         {
-            var dumps = Dumps(Run(new VolumeApp.Program(), "volume media 3\ndump\n"));
+            var dumps = Dumps(Run(new VolumeApp.Program(), "volume media 3\ndump\nvolume media 10\ndump\n"));
             Assert.Contains("value=3 ", Line(dumps[0], Slider));
+            Assert.Contains("value=10 ", Line(dumps[1], Slider));
         }
 
         [Fact]

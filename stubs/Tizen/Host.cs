@@ -115,7 +115,7 @@ namespace Tizen.NUI
                     Window.Instance.ChangeSize((int)Number(Arg(1)), (int)Number(Arg(2)));
                     break;
                 case "volume":
-                    Tizen.Multimedia.AudioManager.VolumeController.Level[Enum.Parse<Tizen.Multimedia.AudioVolumeType>(Arg(1), true)] = (int)Number(Arg(2));
+                    Tizen.Multimedia.AudioManager.VolumeController.Set(Enum.Parse<Tizen.Multimedia.AudioVolumeType>(Arg(1), true), (int)Number(Arg(2)));
                     break;
                 case "pause":
                     app.HostPause();
@@ -144,7 +144,7 @@ namespace Tizen.NUI
             var touch = new Touch(state);
             for (View v = view; v != null; v = v.parent)
             {
-                if (v.RaiseTouch(touch))
+                if (v.RaiseTouch(touch) || !v.DispatchParentTouchEvents)
                 {
                     return;
                 }

@@ -70,7 +70,11 @@ namespace Tizen.Multimedia
         public int this[AudioVolumeType type]
         {
             get => volume.Get(type);
-            set => volume.Set(type, value);
+            set
+            {
+                Console.WriteLine($"host: volume {type.ToString().ToLowerInvariant()} {value}");
+                volume.Set(type, value);
+            }
         }
     }
 

@@ -134,7 +134,19 @@ namespace Tizen.NUI.Components
         public DirectionType Direction { get; set; }
         public float MinValue { get; set; }
         public float MaxValue { get; set; } = 100;
-        public float CurrentValue { get; set; }
+        private float currentValue;
+
+        /// <summary>Every set, by code or by the user, raises ValueChanged.</summary>
+        public float CurrentValue
+        {
+            get => currentValue;
+            set
+            {
+                currentValue = value;
+                ValueChanged?.Invoke(this, new SliderValueChangedEventArgs { CurrentValue = value });
+            }
+        }
+
         public Size ThumbSize { get; set; }
         public string ThumbImageUrl { get; set; }
 
@@ -151,7 +163,6 @@ namespace Tizen.NUI.Components
             }
             SlidingStarted?.Invoke(this, new SliderSlidingStartedEventArgs { CurrentValue = CurrentValue });
             CurrentValue = Math.Clamp(value, MinValue, MaxValue);
-            ValueChanged?.Invoke(this, new SliderValueChangedEventArgs { CurrentValue = CurrentValue });
             SlidingFinished?.Invoke(this, new SliderSlidingFinishedEventArgs { CurrentValue = CurrentValue });
         }
 

@@ -255,13 +255,10 @@ namespace Tizen.NUI.BaseComponents
             {
                 return;
             }
+            // The children are left to whoever holds them.
             if (type == DisposeTypes.Explicit)
             {
                 Unparent();
-                foreach (View child in children.ToArray())
-                {
-                    child.Dispose();
-                }
             }
             base.Dispose(type);
         }
