@@ -74,7 +74,8 @@ namespace Tests
         {
             string output = Run("longpress 0/0/2/0 started\nclick Delete\ndump\nclick Cancel\ndump\n"
                 + "longpress 0/0/2/0 started\nclick Delete\ntouch 0/1 down\ndump\n"
-                + "longpress 0/0/2/0 started\nclick Delete\nclick Delete\ndump\n");
+                + "longpress 0/0/2/0 started\nclick Delete\nclick Delete\ndump\n"
+                + "click 0/0/4/0/0\nlongpress 0/0/2/3 started\nclick Delete\nclick Delete\ndump\n");
             var dumps = Dumps(output);
             Assert.Contains("text=\"Delete App from the Device\"", dumps[0]);
             Assert.DoesNotContain("AlertDialog", dumps[1]);
@@ -82,8 +83,10 @@ namespace Tests
             Assert.Contains("notes.png", dumps[2]);
             Assert.Contains("host: package uninstalled org.example.notes", output);
             Assert.DoesNotContain("notes.png", dumps[3]);
+            Assert.Contains("host: package uninstalled org.example.contacts", output);
+            Assert.DoesNotContain("contacts.png", dumps[4]);
             var regions = output.Split('\n').Where(l => l.StartsWith("host: input region")).Select(l => l.Contains("0,0 1920x1080") ? "full" : "bar");
-            Assert.Equal("bar full bar full bar full bar full bar full bar full bar", string.Join(" ", regions));
+            Assert.Equal("bar full bar full bar full bar full bar full bar full bar full bar full bar", string.Join(" ", regions));
         }
 
         [Fact]
@@ -99,6 +102,7 @@ namespace Tests
             string output = Run("longpress " + AddView + " started\ndump\nclick Add apps\ndump\n");
             var dumps = Dumps(output);
             Assert.Contains("MenuItem 0/2/0 text=\"Add apps\"", dumps[0]);
+            Assert.Contains("pos=1008,972", Line(dumps[0], "0/2"));
             Assert.Contains("host: input region 0,0 1920x1080", output);
             Assert.Contains("host: launch org.tizen.apps Mode=Pin", output);
             Assert.DoesNotContain("Menu", dumps[1]);
@@ -111,13 +115,20 @@ namespace Tests
             var app = new ProbeProgram();
             UseFreshDeviceData();
             var dumps = Dumps(Device.Run(app, "longpress " + AddView + " started\ntheme org.tizen.default-dark-theme\ndump\n"
-                + "touch Scrim down\nlongpress 0/0/2/0 started\nclick Delete\ntheme org.tizen.default-light-theme\ndump\n"));
+                + "touch Scrim down\nlongpress 0/0/2/1 started\ntheme org.tizen.default-light-theme\ndump\n"
+                + "click Delete\ntheme org.tizen.default-dark-theme\ndump\n"));
             Assert.Contains("bg=#1D1A21FF", Line(dumps[0], "0/2"));
             Assert.Contains("color=#FDFDFDFF", Line(dumps[0], "0/2/0"));
-            Assert.Contains("bg=#FAFAFAFF", Line(dumps[1], "0/1/0"));
+            Assert.Contains("bg=#2B2730FF", Line(dumps[0], "0/0/4/0"));
+            Assert.Contains("bg=#FF8A00FF", Line(dumps[0], "0/0/2/1/1"));
+            Assert.Contains("bg=#FFFFFFFF", Line(dumps[1], "0/2"));
+            Assert.Contains("color=#090E21FF", Line(dumps[1], "0/2/0"));
+            Assert.Contains("bg=#EEEEEEFF", Line(dumps[1], "0/0/4/0"));
+            Assert.Contains("bg=#FF6200FF", Line(dumps[1], "0/0/2/1/1"));
             Assert.Contains("bg=#FAFAFAFF", Line(dumps[1], "0/0"));
+            Assert.Contains("bg=#16131AFF", Line(dumps[2], "0/1/0"));
             Assert.NotSame(app.FirstScrollbar, app.Bar.Scrollbar);
-            Assert.Single(dumps[1].Split("Scrollbar").Skip(1));
+            Assert.Single(dumps[2].Split("Scrollbar").Skip(1));
         }
 
         [Fact]

@@ -59,6 +59,7 @@ namespace TaskBar.Views
             longPressDetector = new LongPressGestureDetector();
             longPressDetector.Attach(this);
             longPressDetector.Detected += OnLongPressDetected;
+            ThemeManager.ThemeChanged += OnThemeUpdated;
         }
 
         public AppIconView AppIcon { get; }
@@ -95,6 +96,30 @@ namespace TaskBar.Views
             moreMenu?.Dismiss();
         }
 
+        private static ColorSelector MenuItemTextColors() => new ColorSelector
+        {
+            Pressed = Resources.PressedMenuItemTextColor,
+            Disabled = Resources.DisabledMenuItemTextColor,
+            Normal = Resources.NormalMenuItemTextColor,
+        };
+
+        private void OnThemeUpdated(object sender, ThemeChangedEventArgs e)
+        {
+            indicator.BackgroundColor = Resources.RunningIndicatorColor;
+            if (BackgroundChangeRequired)
+            {
+                BackgroundColor = Resources.QuickAccessBackgroundColor;
+            }
+            if (moreMenu != null)
+            {
+                moreMenu.BackgroundColor = Resources.MenuBackgroundColor;
+                foreach (MenuItem item in moreMenu.Items)
+                {
+                    item.TextColorSelector = MenuItemTextColors();
+                }
+            }
+        }
+
         private void OnLongPressDetected(object source, LongPressGestureDetector.DetectedEventArgs e)
         {
             if (e.LongPressGesture.State != Gesture.StateType.Started || moreMenu != null || MenuItemNames == null)
@@ -108,12 +133,7 @@ namespace TaskBar.Views
                 var item = new MenuItem(new ButtonStyle { SizeHeight = 44.SpToPx() })
                 {
                     Text = name,
-                    TextColorSelector = new ColorSelector
-                    {
-                        Pressed = Resources.PressedMenuItemTextColor,
-                        Disabled = Resources.DisabledMenuItemTextColor,
-                        Normal = Resources.NormalMenuItemTextColor,
-                    },
+                    TextColorSelector = MenuItemTextColors(),
                 };
                 item.Clicked += (sender, args) =>
                 {
@@ -158,6 +178,7 @@ namespace TaskBar.Views
             if (type == DisposeTypes.Explicit)
             {
                 moreMenu?.Dismiss();
+                ThemeManager.ThemeChanged -= OnThemeUpdated;
                 longPressDetector.Detected -= OnLongPressDetected;
                 longPressDetector.Detach(this);
                 longPressDetector.Dispose();

@@ -20,6 +20,7 @@ namespace Tizen.Applications
             Apps.Clear();
             Preferences.Clear();
             ApplicationManager.Reset();
+            PackageManager.Reset();
             string path = Environment.GetEnvironmentVariable("TIZEN_DEVICE_DATA");
             if (string.IsNullOrEmpty(path)) path = Path.Combine(AppContext.BaseDirectory, "device.txt");
             foreach (string line in File.ReadLines(path))
@@ -71,8 +72,17 @@ namespace Tizen.Applications
         public string Label { get; }
     }
 
+    public class PackageManagerEventArgs : EventArgs
+    {
+    }
+
     public static class PackageManager
     {
+        /// <summary>Raised once an uninstall has completed.</summary>
+        public static event EventHandler<PackageManagerEventArgs> UninstallProgressChanged;
+
+        internal static void Reset() => UninstallProgressChanged = null;
+
         public static Package GetPackage(string packageId) =>
             Device.Packages.FirstOrDefault(p => p.Id == packageId) ?? throw new ArgumentException("no package " + packageId);
 
@@ -86,11 +96,12 @@ namespace Tizen.Applications
             }
             foreach (ApplicationInfo app in package.GetApplications())
             {
-                ApplicationManager.SetRunning(app, false);
                 Device.Apps.Remove(app);
+                ApplicationManager.SetRunning(app, false);
             }
             Device.Packages.Remove(package);
             Console.WriteLine("host: package uninstalled " + packageId);
+            UninstallProgressChanged?.Invoke(null, new PackageManagerEventArgs());
             return true;
         }
     }

@@ -232,21 +232,24 @@ namespace Tizen.NUI
 
         // Layout
 
+        /// <summary>Lays out again, after what the Relayout handlers change, until no size changes (at most five passes).</summary>
         internal static void Layout()
         {
-            var before = Walk().ToDictionary(e => e.view, e => (e.view.width, e.view.height));
-            foreach (Window window in Windows)
+            for (int pass = 0; pass < 5; pass++)
             {
-                window.Root.width = window.Size.Width;
-                window.Root.height = window.Size.Height;
-                Arrange(window.Root);
-            }
-            foreach (var e in Walk().ToList())
-            {
-                if (!before.TryGetValue(e.view, out var size) || size != (e.view.width, e.view.height))
+                var before = Walk().ToDictionary(e => e.view, e => (e.view.width, e.view.height));
+                foreach (Window window in Windows)
                 {
-                    e.view.RaiseRelayout();
+                    window.Root.width = window.Size.Width;
+                    window.Root.height = window.Size.Height;
+                    Arrange(window.Root);
                 }
+                var changed = Walk().Where(e => !before.TryGetValue(e.view, out var size) || size != (e.view.width, e.view.height)).ToList();
+                if (changed.Count == 0)
+                {
+                    return;
+                }
+                changed.ForEach(e => e.view.RaiseRelayout());
             }
         }
 

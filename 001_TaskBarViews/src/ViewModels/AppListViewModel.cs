@@ -8,7 +8,7 @@ using TaskBar.Core;
 namespace TaskBar.ViewModels
 {
     /// <summary>
-    /// A list of app buttons that follows the device's running apps. ButtonsInfo is a new list on
+    /// A list of app buttons that follows the device's running and installed apps. ButtonsInfo is a new list on
     /// every change, since BaseView empties the list it replaces.
     /// </summary>
     internal abstract class AppListViewModel : INotifyPropertyChanged, IDisposable
@@ -21,6 +21,7 @@ namespace TaskBar.ViewModels
         {
             ApplicationManager.ApplicationLaunched += OnApplicationLaunched;
             ApplicationManager.ApplicationTerminated += OnApplicationTerminated;
+            PackageManager.UninstallProgressChanged += OnUninstallProgressChanged;
         }
 
         public List<object> ButtonsInfo
@@ -67,10 +68,13 @@ namespace TaskBar.ViewModels
 
         private void OnApplicationTerminated(object sender, ApplicationTerminatedEventArgs e) => UpdateButtonsInfo();
 
+        private void OnUninstallProgressChanged(object sender, PackageManagerEventArgs e) => UpdateButtonsInfo();
+
         public void Dispose()
         {
             ApplicationManager.ApplicationLaunched -= OnApplicationLaunched;
             ApplicationManager.ApplicationTerminated -= OnApplicationTerminated;
+            PackageManager.UninstallProgressChanged -= OnUninstallProgressChanged;
         }
     }
 }
