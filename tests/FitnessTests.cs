@@ -50,7 +50,7 @@ namespace Tests
         [Fact]
         public void F1_MainScreenListsWorkoutsWithFirstSelectedAndExitQuits()
         {
-            var dumps = Run("dump\nclick Squat hold\ndump\nclick Exit\ndump\n");
+            var dumps = Run("dump\nclick Squat hold\nclick Squat hold\ndump\nclick Exit\ndump\n");
             Assert.Equal(2, dumps.Length);
             Assert.Contains("selected=True", Line(dumps[0], "Squats"));
             Assert.Contains("selected=False", Line(dumps[0], "Jump squats"));
@@ -71,6 +71,7 @@ namespace Tests
             Assert.DoesNotContain("ExercisePreviewView", dumps[2]);
             Assert.Contains("ExercisingView 0/0/2", dumps[3]);
             Assert.Equal("Squat hold", Text(dumps[3], "0/0/2/0"));
+            Assert.Contains("playing=False", dumps[3]);
         }
 
         [Fact]
@@ -78,8 +79,11 @@ namespace Tests
         {
             var dumps = Run("click StartWorkout\ndump\nwait 1500\ndump\nwait 4500\ndump\nwait 1500\ndump\nwait 2000\ndump\n");
             Assert.Equal("get ready", Text(dumps[0], "0/0/1/1/0"));
+            Assert.Contains("size=1920x150 ", Line(dumps[0], "0/0/1/1/0"));
             Assert.Equal("3", Text(dumps[1], "0/0/1/1/0"));
+            Assert.Contains("size=1920x500 ", Line(dumps[1], "0/0/1/1/0"));
             Assert.Equal("GO!", Text(dumps[2], "0/0/1/1/0"));
+            Assert.Contains("size=1920x350 ", Line(dumps[2], "0/0/1/1/0"));
             Assert.Equal("Time left 1:00", Text(dumps[3], "0/0/1/1/1"));
             Assert.Equal("Time left 0:58", Text(dumps[4], "0/0/1/1/1"));
         }
@@ -115,6 +119,8 @@ namespace Tests
             Assert.Equal("get ready", Text(dumps[2], "0/0/1/1/0"));
             Assert.Equal("Repetitions 1", Text(dumps[1], "0/0/1/1/2"));
             Assert.Equal("Time left 1:00", Text(dumps[2], "0/0/1/1/1"));
+            Assert.Equal("Repetitions 0", Text(dumps[2], "0/0/1/1/2"));
+            Assert.Equal("Score 0", Text(dumps[2], "0/0/1/1/4"));
             Assert.Contains("visible=False", Line(dumps[2], "0/0/1/1/6"));
         }
 
@@ -143,11 +149,13 @@ namespace Tests
         [Fact]
         public void F9_TimeUpShowsGreatJobSummary()
         {
-            var dumps = Run($"{Start}frame {Squat}\nwait 2000\nframe {Squat}\nframe {Stand}\nwait 58000\ndump\nwait 1000\ndump\nclick SummaryOk\ndump\n");
+            string squat = $"frame {Squat}\nwait 2000\nframe {Squat}\nframe {Stand}\n";
+            var dumps = Run($"{Start}{squat}wait 58000\ndump\nwait 1000\n{squat}dump\nclick SummaryOk\ndump\n");
             Assert.Equal("Time left 0:00", Text(dumps[0], "0/0/1/1/1"));
             Assert.Contains("visible=False", Line(dumps[0], "0/0/1/1/6"));
             Assert.Equal("Great job!", Text(dumps[1], "0/0/1/1/6/0"));
             Assert.Equal("Count 1, average score 88, time 1:00", Text(dumps[1], "0/0/1/1/6/1"));
+            Assert.Equal("Repetitions 1", Text(dumps[1], "0/0/1/1/2"));
             Assert.DoesNotContain("ExercisingView", dumps[2]);
         }
 

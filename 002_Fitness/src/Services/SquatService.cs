@@ -51,6 +51,7 @@ namespace Fitness.Services
             isDown = false;
             hold = 0;
             score = 0;
+            RaiseExerciseStateUpdated(null);
         }
 
         protected override void DetectExercise(Landmark[,] landmarks)
@@ -83,6 +84,11 @@ namespace Fitness.Services
                 }
             }
 
+            RaiseExerciseStateUpdated(landmarks);
+        }
+
+        private void RaiseExerciseStateUpdated(Landmark[,] landmarks)
+        {
             ExerciseStateUpdated?.Invoke(this, new ExerciseStateUpdatedEventArgs
             {
                 PoseLandmarks = landmarks,

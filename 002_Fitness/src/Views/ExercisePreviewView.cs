@@ -24,7 +24,7 @@ namespace Fitness.Views
             CommandButton(buttons, "PreviewPrevious", "Previous", () => viewModel.PreviousWorkout);
             CommandButton(buttons, "PreviewNext", "Next", () => viewModel.NextWorkout);
             CommandButton(buttons, "PreviewBack", "Back", () => viewModel.Back);
-            CommandButton(buttons, "Skip", "Skip", () => viewModel.Skip);
+            CommandButton(buttons, "Skip", "Skip", () => viewModel.Skip).Clicked += (sender, e) => video.Stop();
 
             viewModel.PropertyChanged += OnViewModelPropertyChanged;
             viewModel.CurrentWorkout = viewModel.Workouts.First(workout => workout.Id == workoutId);

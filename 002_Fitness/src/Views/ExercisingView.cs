@@ -11,7 +11,8 @@ namespace Fitness.Views
 {
     /// <summary>
     /// A session: the countdown, then the front camera's frames go to the squat service while
-    /// playing; time left, repetitions, hold and score; and the summary that the view model opens.
+    /// playing with no summary shown; time left, repetitions, hold and score; and the summary that
+    /// the view model opens.
     /// </summary>
     internal class ExercisingView : Screen
     {
@@ -59,7 +60,7 @@ namespace Fitness.Views
 
         private void OnCameraPreview(object sender, PreviewEventArgs e)
         {
-            if (viewModel.State == WorkoutState.Playing)
+            if (viewModel.State == WorkoutState.Playing && !viewModel.IsSummaryVisible)
             {
                 _ = viewModel.SquatService.DetectExercise(e.Preview);
             }
@@ -100,14 +101,14 @@ namespace Fitness.Views
                 loading?.Dispose();
                 loading = new LoadingViewModel();
                 loading.PropertyChanged += OnLoadingPropertyChanged;
-                countdown.Text = loading.Text;
+                OnLoadingPropertyChanged(loading, null);
             }
             pauseResume.Text = viewModel.State == WorkoutState.Paused ? "Resume" : viewModel.PauseResumeLabel;
         }
 
         private void OnLoadingPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (sender != loading || e.PropertyName != nameof(LoadingViewModel.Text))
+            if (sender != loading)
             {
                 return;
             }

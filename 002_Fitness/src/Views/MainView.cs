@@ -18,7 +18,11 @@ namespace Fitness.Views
             foreach (WorkoutViewModel workout in viewModel.Workouts)
             {
                 var button = new Button { Text = workout.Title, IsSelectable = true, Size2D = new Tizen.NUI.Size2D(400, 48) };
-                button.Clicked += (sender, e) => viewModel.SelectedWorkout = workout;
+                button.Clicked += (sender, e) =>
+                {
+                    viewModel.SelectedWorkout = workout;
+                    ShowSelection();
+                };
                 Column.Add(button);
                 workoutButtons[workout] = button;
             }
