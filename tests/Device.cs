@@ -14,6 +14,8 @@ namespace Tests
     {
         public static string Log { get; private set; }
 
+        private static string freshDeviceData;
+
         public static string Run(NUIApplication app, string script, params string[] args)
         {
             TextWriter oldOut = Console.Out, oldErr = Console.Error;
@@ -31,6 +33,13 @@ namespace Tests
                 Console.SetOut(oldOut);
                 Console.SetError(oldErr);
                 Log = log.ToString();
+                if (freshDeviceData != null)
+                {
+                    File.Delete(freshDeviceData);
+                    freshDeviceData = null;
+                    Environment.SetEnvironmentVariable("TIZEN_DEVICE_DATA", null);
+                    SetNativeEnvironment("TIZEN_DEVICE_DATA", "", 1);
+                }
             }
             return output.ToString();
         }
@@ -48,13 +57,13 @@ namespace Tests
         [System.Runtime.InteropServices.DllImport("libc.so.6", EntryPoint = "setenv")]
         private static extern int SetNativeEnvironment(string name, string value, int overwrite);
 
-        /// <summary>Points the device stand-ins (managed and native) at a fresh copy of the device data file.</summary>
+        /// <summary>Points the device stand-ins (managed and native) at a fresh copy of the device data file, for the next run only.</summary>
         public static void UseFreshDeviceData()
         {
-            string copy = Path.Combine(Path.GetTempPath(), "device-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.Copy(Path.Combine(AppContext.BaseDirectory, "device.txt"), copy);
-            Environment.SetEnvironmentVariable("TIZEN_DEVICE_DATA", copy);
-            SetNativeEnvironment("TIZEN_DEVICE_DATA", copy, 1);
+            freshDeviceData = Path.Combine(Path.GetTempPath(), "device-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "device.txt"), freshDeviceData);
+            Environment.SetEnvironmentVariable("TIZEN_DEVICE_DATA", freshDeviceData);
+            SetNativeEnvironment("TIZEN_DEVICE_DATA", freshDeviceData, 1);
         }
     }
 }

@@ -8,21 +8,16 @@ using static Tests.Device;
 
 namespace Tests
 {
-    public class FitnessTests
+    public class FitnessTests : IDisposable
     {
-        private static readonly string Stand = Picture(squat: false), Squat = Picture(squat: true);
+        private readonly string Stand = Picture(squat: false), Squat = Picture(squat: true);
         // The countdown takes 7.5 s; then the session plays.
         private const string Start = "click StartWorkout\nwait 7500\n";
 
         /// <summary>A 64x64 PPM picture of a body: one 2x2 dot of each part's marker colour.</summary>
         private static string Picture(bool squat)
         {
-            int[][] colours =
-            {
-                new[] { 255, 0, 0 }, new[] { 0, 255, 0 }, new[] { 0, 0, 255 }, new[] { 255, 255, 0 }, new[] { 255, 0, 255 },
-                new[] { 0, 255, 255 }, new[] { 128, 0, 0 }, new[] { 0, 128, 0 }, new[] { 0, 0, 128 }, new[] { 128, 128, 0 },
-                new[] { 128, 0, 128 }, new[] { 0, 128, 128 }, new[] { 255, 128, 0 }, new[] { 128, 0, 255 },
-            };
+            int[][] colours = Tizen.Multimedia.Vision.PoseLandmarkDetector.Palette;
             int hip = squat ? 40 : 28;
             int[][] points =
             {
@@ -41,6 +36,12 @@ namespace Tests
             string path = Path.Combine(Path.GetTempPath(), (squat ? "squat-" : "stand-") + Guid.NewGuid().ToString("N") + ".ppm");
             File.WriteAllBytes(path, System.Text.Encoding.ASCII.GetBytes("P6\n64 64\n255\n").Concat(pixels).ToArray());
             return path;
+        }
+
+        public void Dispose()
+        {
+            File.Delete(Stand);
+            File.Delete(Squat);
         }
 
         private static string[] Run(string script) => Dumps(Device.Run(new Fitness.Program(), script));

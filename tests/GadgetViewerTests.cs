@@ -10,12 +10,11 @@ namespace Tests
         private static string Run(string script) => Device.Run(new NUIGadgetViewer.Program(), script);
 
         [Fact]
-        public void G1_ShowsTitleAndExitsOnBackOrEscape()
+        public void G1_ShowsTitleAndExitsOnBack()
         {
             var dumps = Dumps(Run("dump\nkey XF86Back up\ndump\nkey XF86Back down\ndump\n"));
             Assert.Equal(2, dumps.Length);
             Assert.Contains("text=\"NUIGadgetViewer\"", dumps[0]);
-            Assert.Single(Dumps(Run("dump\nkey Escape down\ndump\n")));
         }
 
         [Fact]

@@ -43,7 +43,7 @@ namespace Tests
                 row.SetSwitchEventHandler((sender, e) => Tizen.Log.Info("KEYBOARD", $"{e.Name} {e.DisplayName} {e.Value}"));
                 Window.Instance.Add(row);
 
-                var plain = new SettingView(new Size(720, 120), KeyboardText.IDS_IME_BODY_KEYBOARD_TYPE, null) { PositionY = 120 };
+                var plain = new SettingView(new Size(720, 120), KeyboardText.IDS_IME_BODY_KEYBOARD_TYPE, null) { Position = new Position(0, 120) };
                 plain.ChangeBackgroundColor(new Vector4(0.9f, 0.9f, 0.9f, 1.0f));
                 Window.Instance.Add(plain);
             }

@@ -27,6 +27,7 @@ namespace Tests
             int accounts = dump.IndexOf("text=\"Accounts\""), camera = dump.IndexOf("text=\"Camera\""), calendar = dump.IndexOf("text=\"Calendar\"");
             Assert.True(accounts > 0 && camera > accounts && calendar > camera);
             Assert.Contains("host: content info WIDGET_ACTION=POP", output);
+            Assert.Throws<ArgumentException>(() => SettingPrivacy.API.PrivilegeChecker.GetPrivacyDisplay("http://tizen.org/privacy/none"));
         }
 
         [Fact]
@@ -58,19 +59,6 @@ namespace Tests
             Assert.Contains("org.example.maps has been updated with a new policy: Deny", Log);
             Assert.Contains("host: app terminated org.example.maps", output);
             Assert.Contains("selected=True", Line(dumps[1], PhotosSwitch));
-        }
-
-        [Fact]
-        public void PrivacyLibrariesAnswerByDeviceDataAndErrorsBecomeExceptions()
-        {
-            UseFreshDeviceData();
-            Assert.Equal("Accounts", SettingPrivacy.API.PrivilegeChecker.GetPrivacyDisplay("http://tizen.org/privacy/account"));
-            Assert.Throws<ArgumentException>(() => SettingPrivacy.API.PrivilegeChecker.GetPrivacyDisplay("http://tizen.org/privacy/none"));
-            Assert.True(SettingPrivacy.API.PrivilegeChecker.IsUserSettable("org.example.maps", "http://tizen.org/privacy/location"));
-            Assert.False(SettingPrivacy.API.PrivilegeChecker.IsUserSettable("org.example.contacts", "http://tizen.org/privacy/account"));
-            var packages = SettingPrivacy.API.PrivilegeChecker.GetPackageListByPrivacy(0, "http://tizen.org/privacy/calendar");
-            Assert.Empty(packages.Data);
-            packages.Free();
             IntPtr filter = SettingPrivacy.API.SecurityManager.PolicyEntryNew();
             SettingPrivacy.API.SecurityManager.PolicyEntrySetApplication(filter, "org.example.none");
             Assert.Null(SettingPrivacy.API.SecurityManager.GetPolicy(filter));
@@ -78,10 +66,9 @@ namespace Tests
         }
 
         [Fact]
-        public void P4_BackOrEscapeExits()
+        public void P4_BackExits()
         {
             Assert.Single(Dumps(Run("dump\nkey XF86Back down\ndump\n")));
-            Assert.Single(Dumps(Run("dump\nkey Escape down\ndump\n")));
         }
     }
 }

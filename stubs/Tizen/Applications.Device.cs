@@ -115,8 +115,6 @@ namespace Tizen.Applications
             Device.Preferences.TryGetValue(key, out string value) ? (T)(object)value : throw new KeyNotFoundException("no preference " + key);
 
         public static void Set(string key, object value) => Device.Preferences[key] = value?.ToString();
-
-        public static void Remove(string key) => Device.Preferences.Remove(key);
     }
 
     public class ApplicationRunningContext

@@ -29,7 +29,6 @@ namespace Tizen.Applications
     {
         public ExtraDataCollection ExtraData { get; } = new ExtraDataCollection();
         public string ApplicationId { get; set; }
-        public string Operation { get; set; }
 
         /// <summary>The device launches the application: it is running from then on.</summary>
         public static void SendLaunchRequest(AppControl launchRequest)

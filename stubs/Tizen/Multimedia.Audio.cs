@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Tizen.Multimedia
 {
-    public enum AudioVolumeType { System, Notification, Alarm, Ringtone, Media, Call, Voip, Voice }
+    public enum AudioVolumeType { Media }
 
     public class VolumeChangedEventArgs : EventArgs
     {

@@ -9,7 +9,7 @@ namespace Tizen.Multimedia
 {
     public enum CameraDevice { Rear, Front }
 
-    public enum ColorSpace { Y800, I420, NV12, Rgb565, Rgb888, Rgba8888 }
+    public enum ColorSpace { Rgb888 }
 
     public class Size
     {

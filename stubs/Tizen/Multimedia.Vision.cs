@@ -8,9 +8,9 @@ using System.Threading.Tasks;
 
 namespace Tizen.Multimedia.Vision
 {
-    public enum InferenceBackendType { OpenCV, TFLite, ArmNN }
-    public enum InferenceTargetDevice { Cpu, Gpu, Custom }
-    public enum InferenceDataType { Float32, UInt8 }
+    public enum InferenceBackendType { TFLite }
+    public enum InferenceTargetDevice { Cpu }
+    public enum InferenceDataType { Float32 }
 
     public class InferenceModelConfiguration
     {

@@ -10,7 +10,7 @@ using Tizen.NUI.Xaml;
 
 namespace Tizen.NUI
 {
-    public enum ThemeOptions { None = 0, PlatformThemeEnabled = 1, ProfileThemeEnabled = 2 }
+    public enum ThemeOptions { PlatformThemeEnabled = 1 }
 
     public class NUIApplication : Application
     {

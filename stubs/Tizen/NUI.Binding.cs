@@ -7,8 +7,6 @@ using System.Windows.Input;
 
 namespace Tizen.NUI.Binding
 {
-    public enum BindingMode { Default, TwoWay, OneWay, OneWayToSource, OneTime }
-
     public sealed class BindableProperty
     {
         public delegate void BindingPropertyChangedDelegate(BindableObject bindable, object oldValue, object newValue);
@@ -17,17 +15,15 @@ namespace Tizen.NUI.Binding
         private BindableProperty() { }
 
         public string PropertyName { get; private set; }
-        public Type ReturnType { get; private set; }
         internal object DefaultValue;
         internal BindingPropertyChangedDelegate PropertyChanged;
         internal CreateDefaultValueDelegate DefaultValueCreator;
 
         public static BindableProperty Create(string propertyName, Type returnType, Type declaringType, object defaultValue = null,
-            BindingMode defaultBindingMode = BindingMode.OneWay, BindingPropertyChangedDelegate propertyChanged = null,
-            CreateDefaultValueDelegate defaultValueCreator = null) =>
+            BindingPropertyChangedDelegate propertyChanged = null, CreateDefaultValueDelegate defaultValueCreator = null) =>
             new BindableProperty
             {
-                PropertyName = propertyName, ReturnType = returnType, DefaultValue = defaultValue,
+                PropertyName = propertyName, DefaultValue = defaultValue,
                 PropertyChanged = propertyChanged, DefaultValueCreator = defaultValueCreator,
             };
     }

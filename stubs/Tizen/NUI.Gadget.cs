@@ -18,7 +18,6 @@ namespace Tizen.NUI
     public abstract class NUIGadget
     {
         public NUIGadgetInfo NUIGadgetInfo { get; internal set; }
-        public string ClassName { get; internal set; }
         public View MainView { get; internal set; }
         public NUIGadgetLifecycleState State { get; internal set; } = NUIGadgetLifecycleState.Initialized;
 
@@ -61,7 +60,6 @@ namespace Tizen.NUI
             {
                 gadget = (NUIGadget)Activator.CreateInstance(type);
                 gadget.NUIGadgetInfo = new NUIGadgetInfo(resourceType);
-                gadget.ClassName = className;
                 gadget.MainView = gadget.Create();
             }
             catch (Exception e)

@@ -138,17 +138,10 @@ namespace Tizen.NUI
     {
         public enum Alignment { Start, Center, End }
 
-        public static void SetLeftTarget(View view, View target) => view.attached["LeftTarget"] = target;
-        public static void SetRightTarget(View view, View target) => view.attached["RightTarget"] = target;
-        public static void SetTopTarget(View view, View target) => view.attached["TopTarget"] = target;
         public static void SetBottomTarget(View view, View target) => view.attached["BottomTarget"] = target;
-        public static void SetLeftRelativeOffset(View view, float offset) => view.attached["LeftOffset"] = offset;
-        public static void SetRightRelativeOffset(View view, float offset) => view.attached["RightOffset"] = offset;
-        public static void SetTopRelativeOffset(View view, float offset) => view.attached["TopOffset"] = offset;
         public static void SetBottomRelativeOffset(View view, float offset) => view.attached["BottomOffset"] = offset;
         public static void SetHorizontalAlignment(View view, Alignment alignment) => view.attached["HAlign"] = alignment;
         public static void SetVerticalAlignment(View view, Alignment alignment) => view.attached["VAlign"] = alignment;
-        public static void SetFillHorizontal(View view, bool fill) => view.attached["HFill"] = fill;
         public static void SetFillVertical(View view, bool fill) => view.attached["VFill"] = fill;
 
         private static T Get<T>(View view, string key, T otherwise) => view.attached.TryGetValue(key, out object v) ? (T)v : otherwise;
@@ -186,7 +179,6 @@ namespace Tizen.NUI
             float right = Edge(owner, child, "Right", 1, true, innerWidth, done, innerWidth, innerHeight) - m.End;
             float top = Edge(owner, child, "Top", 0, false, innerHeight, done, innerWidth, innerHeight) + m.Top;
             float bottom = Edge(owner, child, "Bottom", 1, false, innerHeight, done, innerWidth, innerHeight) - m.Bottom;
-            if (Get(child, "HFill", false)) child.width = Math.Max(0, right - left);
             if (Get(child, "VFill", false)) child.height = Math.Max(0, bottom - top);
             child.x = Align(Get(child, "HAlign", Alignment.Start), left, right, child.width);
             child.y = Align(Get(child, "VAlign", Alignment.Start), top, bottom, child.height);

@@ -95,7 +95,7 @@ namespace Tizen.NUI.Components
     {
         public Scrollbar(ScrollbarStyle style)
         {
-            var track = new ImageView { BackgroundColor = style?.TrackColor, SizeHeight = style?.TrackThickness ?? 6, WidthSpecification = LayoutParamPolicies.MatchParent };
+            var track = new ImageView { SizeHeight = style?.TrackThickness ?? 6, WidthSpecification = LayoutParamPolicies.MatchParent };
             var thumb = new ImageView { BackgroundColor = style?.ThumbColor, SizeHeight = style?.TrackThickness ?? 6, SizeWidth = 40 };
             Add(track);
             Add(thumb);

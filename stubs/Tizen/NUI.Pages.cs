@@ -21,15 +21,8 @@ namespace Tizen.NUI.Components
             get => scrollbar;
             set
             {
-                if (scrollbar != null) Remove(scrollbar);
-                scrollbar = value;
-                if (value != null)
-                {
-                    value.ExcludeLayouting = true;
-                    Add(value);
-                    children.Remove(value);
-                    children.Insert(0, value);
-                }
+                if (value != null) value.ExcludeLayouting = true;
+                Place(ref scrollbar, value, true);
             }
         }
     }
@@ -46,21 +39,8 @@ namespace Tizen.NUI.Components
             TextLabel.HeightSpecification = LayoutParamPolicies.WrapContent;
         }
 
-        public View Icon { get => icon; set => Place(ref icon, value, 0); }
-        public View Extra { get => extra; set => Place(ref extra, value, -1); }
-
-        private void Place(ref View slot, View view, int index)
-        {
-            if (slot != null) Remove(slot);
-            slot = view;
-            if (view == null) return;
-            Add(view);
-            if (index == 0)
-            {
-                children.Remove(view);
-                children.Insert(0, view);
-            }
-        }
+        public new View Icon { get => icon; set => Place(ref icon, value, true); }
+        public View Extra { get => extra; set => Place(ref extra, value, false); }
     }
 
     public class AppBar : Control
@@ -80,21 +60,7 @@ namespace Tizen.NUI.Components
         public string Title { get => TitleContent.Text; set => TitleContent.Text = value; }
         public bool AutoNavigationContent { get; set; } = true;
 
-        public View NavigationContent
-        {
-            get => navigationContent;
-            set
-            {
-                if (navigationContent != null) Remove(navigationContent);
-                navigationContent = value;
-                if (value != null)
-                {
-                    Add(value);
-                    children.Remove(value);
-                    children.Insert(0, value);
-                }
-            }
-        }
+        public View NavigationContent { get => navigationContent; set => Place(ref navigationContent, value, true); }
 
         internal override string HostText => Title;
     }
@@ -116,21 +82,8 @@ namespace Tizen.NUI.Components
             Layout = new LinearLayout { LinearOrientation = LinearLayout.Orientation.Vertical };
         }
 
-        public AppBar AppBar { get => appBar; set => Set(ref appBar, value); }
-        public View Content { get => content; set => Set(ref content, value); }
-
-        private void Set<T>(ref T slot, T view) where T : View
-        {
-            if (slot != null) Remove(slot);
-            slot = view;
-            if (view == null) return;
-            Add(view);
-            if (appBar != null)
-            {
-                children.Remove(appBar);
-                children.Insert(0, appBar);
-            }
-        }
+        public AppBar AppBar { get => appBar; set => Place(ref appBar, value, true); }
+        public View Content { get => content; set => Place(ref content, value, false); }
     }
 
     /// <summary>A stack of pages; all pushed pages stay children, the last on top.</summary>

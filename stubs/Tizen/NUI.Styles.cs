@@ -95,7 +95,6 @@ namespace Tizen.NUI.Components
     public class ScrollbarStyle : ViewStyle
     {
         public Color ThumbColor { get; set; }
-        public Color TrackColor { get; set; }
         public Extents TrackPadding { get; set; }
         public float? TrackThickness { get; set; }
     }

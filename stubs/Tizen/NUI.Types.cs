@@ -80,10 +80,9 @@ namespace Tizen.NUI
 
     public class Size
     {
-        public Size(float width, float height, float depth = 0) { Width = width; Height = height; Depth = depth; }
+        public Size(float width, float height) { Width = width; Height = height; }
         public float Width { get; set; }
         public float Height { get; set; }
-        public float Depth { get; set; }
         public static implicit operator Size(Size2D s) => new Size(s.Width, s.Height);
     }
 
@@ -117,9 +116,8 @@ namespace Tizen.NUI
     {
         public Shadow(float blurRadius, Color color, Vector2 offset = null)
         {
-            BlurRadius = blurRadius; Color = color; Offset = offset;
+            Color = color; Offset = offset;
         }
-        public float BlurRadius { get; }
         public Color Color { get; }
         public Vector2 Offset { get; }
     }
@@ -137,7 +135,7 @@ namespace Tizen.NUI
 
     public enum HorizontalAlignment { Begin, Center, End }
     public enum VerticalAlignment { Top, Center, Bottom }
-    public enum ResizePolicyType { Fixed, UseNaturalSize, FillToParent, SizeRelativeToParent, SizeFixedOffsetFromParent, FitToChildren, DimensionDependency, UseAssignedSize }
+    public enum ResizePolicyType { FillToParent, FitToChildren }
     public enum PointStateType { Down = 0, Started = 0, Up = 1, Finished = 1, Motion, Leave, Stationary, Interrupted }
     public enum DisposeTypes { Explicit = 1, Implicit = 2 }
 }

@@ -64,7 +64,6 @@ namespace Tizen.NUI.BaseComponents
         public IList<View> Children => children;
         public uint ChildCount => (uint)children.Count;
         public View GetParent() => parent;
-        public View GetChildAt(uint index) => children[(int)index];
 
         public virtual void Add(View child)
         {
@@ -73,6 +72,20 @@ namespace Tizen.NUI.BaseComponents
             child.parent = this;
             child.ApplyBindings();
             if (child.IsOnWindow) child.AddedToWindow?.Invoke(child, EventArgs.Empty);
+        }
+
+        /// <summary>Puts a view in a slot of this view: the old one leaves, the new one is added, first among the children when asked.</summary>
+        internal void Place<T>(ref T slot, T view, bool first) where T : View
+        {
+            if (slot != null) Remove(slot);
+            slot = view;
+            if (view == null) return;
+            Add(view);
+            if (first)
+            {
+                children.Remove(view);
+                children.Insert(0, view);
+            }
         }
 
         public virtual void Remove(View child)
@@ -146,9 +159,6 @@ namespace Tizen.NUI.BaseComponents
             set { SizeWidth = value.Width; SizeHeight = value.Height; }
         }
 
-        public float PositionX { get => x; set => x = value; }
-        public float PositionY { get => y; set => y = value; }
-
         public Position Position
         {
             get => new Position(x, y);
@@ -189,7 +199,6 @@ namespace Tizen.NUI.BaseComponents
 
         // Looks
         public Color BackgroundColor { get; set; }
-        public string BackgroundImage { get; set; }
         public Vector4 CornerRadius { get; set; }
         public Shadow BoxShadow { get; set; }
         public float BorderlineWidth { get; set; }
@@ -207,7 +216,6 @@ namespace Tizen.NUI.BaseComponents
 
         public bool AllowOnlyOwnTouch { get; set; }
         public bool ExcludeLayouting { get; set; }
-        public bool Sensitive { get; set; } = true;
         public virtual bool IsEnabled { get; set; } = true;
         public bool DispatchParentTouchEvents { get; set; } = true;
         public bool ThemeChangeSensitive { get; set; }
@@ -271,7 +279,6 @@ namespace Tizen.NUI.BaseComponents
         private ControlState(string name) { this.name = name; }
 
         public static readonly ControlState Normal = new ControlState("Normal");
-        public static readonly ControlState Selected = new ControlState("Selected");
         public static readonly ControlState Pressed = new ControlState("Pressed");
         public static readonly ControlState Disabled = new ControlState("Disabled");
 
@@ -318,7 +325,6 @@ namespace Tizen.NUI.BaseComponents
         public float PointSize { get => PixelSize; set => PixelSize = value; }
         public string FontFamily { get; set; }
         public bool MultiLine { get; set; }
-        public bool Ellipsis { get; set; }
         public HorizontalAlignment HorizontalAlignment { get; set; }
         public VerticalAlignment VerticalAlignment { get; set; }
 

@@ -36,7 +36,7 @@ namespace Tizen.NUI
 
     public class Visual
     {
-        public enum Type { Border, Color, Gradient, Image, Mesh, Primitive, Wireframe, Text, NPatch, Svg, AnimatedImage }
+        public enum Type { Color, Text }
 
         public class Property
         {
@@ -57,7 +57,7 @@ namespace Tizen.NUI
         public static readonly int TextColor = 204;
     }
 
-    public enum VisualTransformPropertyType { Offset, Size, Origin, AnchorPoint, OffsetPolicy, SizePolicy }
+    public enum VisualTransformPropertyType { Offset, Size, OffsetPolicy, SizePolicy }
 
     public class VisualBase : BaseHandle
     {
@@ -90,7 +90,7 @@ namespace Tizen.NUI
         public VisualBase CreateVisual(PropertyMap propertyMap) => new VisualBase(propertyMap);
     }
 
-    public enum CustomViewBehaviour { ViewBehaviourDefault = 0, DisableSizeNegotiation = 1 << 0, DisableStyleChangeSignals = 1 << 1, RequiresKeyboardNavigationSupport = 1 << 2, LastViewBehaviourFlag }
+    public enum CustomViewBehaviour { ViewBehaviourDefault = 0 }
 
     public class ViewWrapper : View
     {
@@ -118,26 +118,23 @@ namespace Tizen.NUI
 
     public class CustomViewRegistry
     {
-        internal readonly Dictionary<Type, Func<CustomView>> Creators = new Dictionary<Type, Func<CustomView>>();
-
         public static CustomViewRegistry Instance { get; } = new CustomViewRegistry();
 
-        public void Register(Func<CustomView> createFunction, Type viewType) => Creators[viewType] = createFunction;
+        /// <summary>The host creates no view by its type name, so nothing is kept.</summary>
+        public void Register(Func<CustomView> createFunction, Type viewType)
+        {
+        }
     }
 
     public static class PivotPoint
     {
-        public static Position TopLeft => new Position(0, 0);
         public static Position Center => new Position(0.5f, 0.5f);
-        public static Position CenterLeft => new Position(0, 0.5f);
         public static Position CenterRight => new Position(1, 0.5f);
     }
 
     public static class ParentOrigin
     {
-        public static Position TopLeft => new Position(0, 0);
         public static Position Center => new Position(0.5f, 0.5f);
-        public static Position CenterLeft => new Position(0, 0.5f);
         public static Position CenterRight => new Position(1, 0.5f);
     }
 }

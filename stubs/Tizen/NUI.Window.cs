@@ -20,7 +20,7 @@ namespace Tizen.NUI
     {
         public enum WindowOrientation { Portrait = 0, Landscape = 90, PortraitInverse = 180, LandscapeInverse = 270, NoOrientationPreference = -1 }
 
-        public enum KeyGrabMode { Topmost = 0, Shared, OverrideExclusive, Exclusive }
+        public enum KeyGrabMode { Shared }
 
         private readonly Layer layer;
         private Size2D size;
@@ -175,7 +175,7 @@ namespace Tizen.NUI
 
     public class Gesture
     {
-        public enum StateType { Clear, Started, Continuing, Finished, Cancelled, Possible }
+        public enum StateType { Started, Continuing, Finished }
 
         public StateType State { get; internal set; }
     }

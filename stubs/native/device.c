@@ -94,14 +94,6 @@ const char *device_privacy_of(const char *privilege)
     return NULL;
 }
 
-const char *device_package_of(const char *appid)
-{
-    for (int i = 0; i < dev.n_app; i++)
-        if (!strcmp(dev.app[i].id, appid))
-            return dev.app[i].package;
-    return NULL;
-}
-
 int device_uses(const char *pkgid, const char *privilege)
 {
     for (int i = 0; i < dev.n_uses; i++)

@@ -23,7 +23,6 @@ extern struct device dev;
 int device_load(void);
 int device_package(const char *pkgid);
 const char *device_privacy_of(const char *privilege);
-const char *device_package_of(const char *appid);
 int device_uses(const char *pkgid, const char *privilege);
 
 #endif

@@ -8,7 +8,6 @@ namespace TaskBar.ViewModels
     /// </summary>
     internal class AppItemInfo
     {
-        public string AppId { get; set; }
         public string IconUrl { get; set; }
         public ICommand AppSelectCommand { get; set; }
         public bool IsRunning { get; set; }

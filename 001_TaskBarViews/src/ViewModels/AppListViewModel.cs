@@ -56,7 +56,6 @@ namespace TaskBar.ViewModels
             }
             return new AppItemInfo
             {
-                AppId = appId,
                 IconUrl = app.IconPath,
                 IsRunning = ApplicationManager.IsRunning(appId),
                 AppSelectCommand = new Command(() => TaskBarAppsLauncher.LaunchApp(appId)),
