@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.Components;
@@ -99,7 +100,8 @@ namespace Tests
         [Fact]
         public void T6_LongPressOnAddPostsAddAppsMenu()
         {
-            string output = Run("longpress " + AddView + " started\ndump\nclick Add apps\ndump\n");
+            string output = Run("longpress " + AddView + " started\ndump\nclick Add apps\ndump\n"
+                + "longpress " + AddView + " started\ntouch Scrim down\nclick 0/0/4/0/0\nlongpress " + AddView + " started\ndump\n");
             var dumps = Dumps(output);
             Assert.Contains("MenuItem 0/2/0 text=\"Add apps\"", dumps[0]);
             Assert.Contains("pos=1008,972", Line(dumps[0], "0/2"));
@@ -107,6 +109,20 @@ namespace Tests
             Assert.Contains("host: launch org.tizen.apps Mode=Pin", output);
             Assert.DoesNotContain("Menu", dumps[1]);
             Assert.Contains("PinnedApps=org.example.notes,org.example.maps\nhost: input region 0,1016 1920x64", output.Replace("\r", ""));
+            Assert.Contains("pos=1064,972", Line(dumps[2], "0/2"));
+        }
+
+        [Fact]
+        public void T1_AppListReplacedOrClearedKeepsTheListsAndButtons()
+        {
+            var view = new TaskBar.Views.BaseView();
+            var item = new TaskBar.ViewModels.AppItemInfo { IconUrl = "a.png", MoreMenuItems = new List<string>() };
+            var first = new List<TaskBar.ViewModels.AppItemInfo> { item };
+            view.AppList = first;
+            view.AppList = new List<TaskBar.ViewModels.AppItemInfo> { item, item };
+            view.AppList = null;
+            Assert.Single(first);
+            Assert.Equal(2u, view.ChildCount);
         }
 
         [Fact]

@@ -31,13 +31,8 @@ namespace TaskBar.Views
                     BaseView view = bindable as BaseView;
                     if (oldValue != newValue)
                     {
-                        // The old list is emptied in place, so the caller's collection loses its
-                        // items; a non-List old value fails here.
-                        if (oldValue != null)
-                            (oldValue as List<object>).Clear();
-
-                        // A null new value keeps the previous appList, so the default value
-                        // creator still returns it.
+                        // The old list is left to its owner. A null new value keeps the previous
+                        // appList, and the buttons are rebuilt from it.
                         if (newValue != null)
                             view.appList = newValue as IEnumerable;
 
@@ -112,8 +107,8 @@ namespace TaskBar.Views
             }
             apps.Clear();
 
-            // AppList must not be null here; iterating a null value throws.
-            foreach (var item in AppList)
+            // The kept appList, since a null AppList leaves the previous list in place.
+            foreach (var item in appList)
             {
                 var appButton = new AppItemView();
                 Add(appButton);

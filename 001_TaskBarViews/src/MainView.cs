@@ -91,8 +91,10 @@ namespace TaskBar.Views
             // change (diff 0).
             applicationsView.Relayout += (s, e) => OnAppListUpdate(this, 0);
             quickAccessView.Relayout += (s, e) => OnAppListUpdate(this, 0);
-            Window.Instance.OrientationChanged += (s, e) => OnAppListUpdate(this, 0);
+            Window.Instance.OrientationChanged += OnOrientationChanged;
         }
+
+        private void OnOrientationChanged(object sender, WindowOrientationChangedEventArgs e) => OnAppListUpdate(this, 0);
 
         private void setScrollBar()
         {
@@ -295,8 +297,8 @@ namespace TaskBar.Views
             // Places the menu directly above the bar, its left edge at the add button's screen X.
             moreMenuPositionY = DeviceInfo.Instance.DisplayHeight - 64.SpToPx() - moreMenuHeight;
 
-            // The window add/remove handlers are attached only when a new menu is created;
-            // DisposeMoreMenu nulls the field, so the next long press creates them afresh.
+            // The menu's handlers are attached only when a new menu is created; DisposeMoreMenu
+            // nulls the field, so the next long press creates them afresh.
             if (addButtonMoreMenu == null)
             {
                 CommonLog.Info("TaskBar", "Custom Menu");
@@ -316,17 +318,17 @@ namespace TaskBar.Views
                 {
                     OnMenuUpdated(addPinnedAppsButton, false);
                 };
-            }
-
-            // Subscribed on every call, so reusing one menu instance accumulates duplicate
-            // handlers. Hiding the menu restores the taskbar-only input region.
-            addButtonMoreMenu.VisibilityChanged += (object sender, View.VisibilityChangedEventArgs e) =>
-            {
-                if (!e.Visibility)
+                // Hiding the menu restores the taskbar-only input region.
+                addButtonMoreMenu.VisibilityChanged += (object sender, View.VisibilityChangedEventArgs e) =>
                 {
-                    DeviceInfo.Instance.SetTaskbarInputRegion();
-                }
-            };
+                    if (!e.Visibility)
+                    {
+                        DeviceInfo.Instance.SetTaskbarInputRegion();
+                    }
+                };
+            }
+            // A kept menu moves to where the add button is now.
+            addButtonMoreMenu.Position2D = new Position2D(moreMenuPositionX, moreMenuPositionY);
 
             var style2 = new ButtonStyle
             {
@@ -391,6 +393,7 @@ namespace TaskBar.Views
             if (type == DisposeTypes.Explicit)
             {
                 ThemeManager.ThemeChanged -= OnThemeUpdated;
+                Window.Instance.OrientationChanged -= OnOrientationChanged;
 
                 DisposeMoreMenu();
 

@@ -132,8 +132,10 @@ namespace NUIGadgetViewer
             {
                 if (_gadget != null)
                 {
-                    // The field is cleared after removal so that later PAUSE, RESUME and lifecycle
-                    // calls skip the removed gadget and a new ADD is allowed.
+                    // Its view leaves the default layer it was added to. The field is cleared after
+                    // removal so that later PAUSE, RESUME and lifecycle calls skip the removed
+                    // gadget and a new ADD is allowed.
+                    Window.Instance.GetDefaultLayer().Remove(_gadget.MainView);
                     NUIGadgetManager.Remove(_gadget);
                     _gadget = null;
                 }
@@ -233,6 +235,7 @@ namespace NUIGadgetViewer
             {
                 // The gadget is removed before unsubscribing, so its final lifecycle change can
                 // still be logged.
+                Window.Instance.GetDefaultLayer().Remove(_gadget.MainView);
                 NUIGadgetManager.Remove(_gadget);
                 _gadget = null;
             }

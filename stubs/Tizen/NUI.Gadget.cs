@@ -92,8 +92,6 @@ namespace Tizen.NUI
         {
             Pause(gadget);
             gadget.Destroy();
-            gadget.MainView?.Dispose();
-            gadget.MainView = null;
             Change(gadget, NUIGadgetLifecycleState.Destroyed);
         }
 

@@ -9,7 +9,7 @@ namespace TaskBar.ViewModels
 {
     /// <summary>
     /// A list of app buttons that follows the device's running and installed apps. ButtonsInfo is a new list on
-    /// every change, since BaseView empties the list it replaces.
+    /// every change, since BaseView rebuilds its buttons only when the list changes.
     /// </summary>
     internal abstract class AppListViewModel : INotifyPropertyChanged, IDisposable
     {

@@ -89,12 +89,12 @@ namespace Fitness.Services
 
                 Landmark[,] poseLandmarks = await poseDetector.Detect(plane, frameHeight, frameWidth);
 
-                DetectExercise(poseLandmarks);
-
                 if (workoutStopped)
                 {
                     return;
                 }
+
+                DetectExercise(poseLandmarks);
             }
             catch (Exception e)
             {

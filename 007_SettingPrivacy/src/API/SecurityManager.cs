@@ -66,6 +66,8 @@ namespace SettingPrivacy.API
                 // Casting count to int overflows for values above int.MaxValue; the service is
                 // expected to return far fewer.
                 System.Runtime.InteropServices.Marshal.Copy(entriesPtr, buffer, 0, (int)count);
+                // The native array itself is released here; the entries stay for the caller.
+                Libc.Free(entriesPtr);
                 policyEntries.AddRange(buffer);
                 return policyEntries;
             }

@@ -78,6 +78,7 @@ namespace SettingPrivacy.tests
                 Utils.AssertNotNull(privacy);
                 Utils.Log("privacy = " + privacy);
             }
+            listHandle.Free();
         }
 
         internal static void IsPrivacyRequestable_RETURN_TRUE()
@@ -126,6 +127,7 @@ namespace SettingPrivacy.tests
                 }
                 Utils.Log("privilege = " + privi);
             }
+            listHandle.Free();
             Utils.AssertIsTrue(contain_privilege);
             Utils.AssertIsFalse(contain_not_included_privilege);
         }
@@ -144,6 +146,7 @@ namespace SettingPrivacy.tests
                 }
                 Utils.Log("package = " + pkg);
             }
+            listHandle.Free();
             Utils.AssertIsTrue(pkgid_included);
         }
 
@@ -163,6 +166,7 @@ namespace SettingPrivacy.tests
                 }
                 Utils.Log("package = " + pkg);
             }
+            listHandle.Free();
             Utils.AssertIsFalse(pkgid_included);
         }
     }

@@ -121,7 +121,7 @@ namespace VolumeApp.Views
         {
             // The slider is disabled while the safety popup is open, so key presses then have no
             // effect.
-            if (slider.IsEnabled && slider.CurrentValue < 15)
+            if (slider.IsEnabled && slider.CurrentValue < MaxVolume)
             {
                 slider.CurrentValue += 1;
             }
@@ -339,8 +339,10 @@ namespace VolumeApp.Views
             Window.Instance.Raise();
             SafeVolumeLevelPopupAdded?.Invoke();
 
-            // Register Event Handlers
+            // Register Event Handlers, once: the buttons are kept for the next popup
+            cancelButton.Clicked -= OnCancelButtonClicked;
             cancelButton.Clicked += OnCancelButtonClicked;
+            increaseButton.Clicked -= OnIncreaseButtonClicked;
             increaseButton.Clicked += OnIncreaseButtonClicked;
         }
 
@@ -446,12 +448,18 @@ namespace VolumeApp.Views
 
                 if (safeVolumeLevelPopup != null)
                 {
+                    Window.Instance.Remove(safeVolumeLevelPopup);
+                    safeVolumeLevelPopup?.Dispose();
+                }
+
+                // The buttons outlive each popup, so they are released here.
+                if (cancelButton != null)
+                {
                     // Unregister Event Handlers
                     cancelButton.Clicked -= OnCancelButtonClicked;
                     increaseButton.Clicked -= OnIncreaseButtonClicked;
-
-                    Window.Instance.Remove(safeVolumeLevelPopup);
-                    safeVolumeLevelPopup?.Dispose();
+                    cancelButton.Dispose();
+                    increaseButton.Dispose();
                 }
 
                 TizenAudioManager.VolumeController.Changed -= OnAudioVolumeChanged;
