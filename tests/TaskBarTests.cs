@@ -45,6 +45,19 @@ namespace Tests
         }
 
         [Fact]
+        public void T1_AppListReplacedOrClearedKeepsTheListsAndButtons()
+        {
+            var view = new TaskBar.Views.BaseView();
+            var item = new TaskBar.ViewModels.AppItemInfo { IconUrl = "a.png", MoreMenuItems = new List<string>() };
+            var first = new List<TaskBar.ViewModels.AppItemInfo> { item };
+            view.AppList = first;
+            view.AppList = new List<TaskBar.ViewModels.AppItemInfo> { item, item };
+            view.AppList = null;
+            Assert.Single(first);
+            Assert.Equal(2u, view.ChildCount);
+        }
+
+        [Fact]
         public void T2_TapLaunchesAppAndShowsItsIndicator()
         {
             string output = Run("dump\nclick 0/0/2/0/0\ndump\n");
@@ -110,19 +123,6 @@ namespace Tests
             Assert.DoesNotContain("Menu", dumps[1]);
             Assert.Contains("PinnedApps=org.example.notes,org.example.maps\nhost: input region 0,1016 1920x64", output.Replace("\r", ""));
             Assert.Contains("pos=1064,972", Line(dumps[2], "0/2"));
-        }
-
-        [Fact]
-        public void T1_AppListReplacedOrClearedKeepsTheListsAndButtons()
-        {
-            var view = new TaskBar.Views.BaseView();
-            var item = new TaskBar.ViewModels.AppItemInfo { IconUrl = "a.png", MoreMenuItems = new List<string>() };
-            var first = new List<TaskBar.ViewModels.AppItemInfo> { item };
-            view.AppList = first;
-            view.AppList = new List<TaskBar.ViewModels.AppItemInfo> { item, item };
-            view.AppList = null;
-            Assert.Single(first);
-            Assert.Equal(2u, view.ChildCount);
         }
 
         [Fact]
