@@ -71,22 +71,30 @@ namespace SettingPrivacy.tests
             // GetPolicy returns null when no entry matches, so this loop then throws a
             // NullReferenceException instead of an assertion failure.
             List<IntPtr> policies = SecurityManager.GetPolicy(p_filter);
-            foreach (IntPtr policy in policies)
+            try
             {
-                Utils.AssertNotEqual(IntPtr.Zero, policy);
-                string value = SecurityManager.PolicyEntryGetPrivilege(policy);
-                Utils.AssertEqual(AllowedPrivilege, value);
+                foreach (IntPtr policy in policies)
+                {
+                    Utils.AssertNotEqual(IntPtr.Zero, policy);
+                    string value = SecurityManager.PolicyEntryGetPrivilege(policy);
+                    Utils.AssertEqual(AllowedPrivilege, value);
 
-                value = SecurityManager.PolicyEntryGetLevel(policy);
-                Utils.AssertEqual(PrivacyPolicyLevel_Allow, value);
-                // Each returned entry is freed here once checked; an assertion failure before this
-                // line leaves it and the filter unfreed.
-                SecurityManager.PolicyEntryFree(policy);
+                    value = SecurityManager.PolicyEntryGetLevel(policy);
+                    Utils.AssertEqual(PrivacyPolicyLevel_Allow, value);
+                }
             }
+            finally
+            {
+                // Every returned entry is freed, also when an assertion fails on one of them.
+                foreach (IntPtr policy in policies)
+                {
+                    SecurityManager.PolicyEntryFree(policy);
+                }
 
-            // The filter is freed separately from the result entries because GetPolicy returns new
-            // entries rather than the filter.
-            SecurityManager.PolicyEntryFree(p_filter);
+                // The filter is freed separately from the result entries because GetPolicy returns
+                // new entries rather than the filter.
+                SecurityManager.PolicyEntryFree(p_filter);
+            }
         }
 
         private static void GetPolicy_ASKUSER()
@@ -99,18 +107,27 @@ namespace SettingPrivacy.tests
             SecurityManager.PolicyEntrySetPrivilege(p_filter, AskablePrivilege);
 
             List<IntPtr> policies = SecurityManager.GetPolicy(p_filter);
-            foreach (IntPtr policy in policies)
+            try
             {
-                Utils.AssertNotEqual(IntPtr.Zero, policy);
-                string value = SecurityManager.PolicyEntryGetPrivilege(policy);
-                Utils.AssertEqual(AskablePrivilege, value);
+                foreach (IntPtr policy in policies)
+                {
+                    Utils.AssertNotEqual(IntPtr.Zero, policy);
+                    string value = SecurityManager.PolicyEntryGetPrivilege(policy);
+                    Utils.AssertEqual(AskablePrivilege, value);
 
-                value = SecurityManager.PolicyEntryGetLevel(policy);
-                Utils.AssertEqual(PrivacyPolicyLevel_AskUser, value);
-                SecurityManager.PolicyEntryFree(policy);
+                    value = SecurityManager.PolicyEntryGetLevel(policy);
+                    Utils.AssertEqual(PrivacyPolicyLevel_AskUser, value);
+                }
             }
+            finally
+            {
+                foreach (IntPtr policy in policies)
+                {
+                    SecurityManager.PolicyEntryFree(policy);
+                }
 
-            SecurityManager.PolicyEntryFree(p_filter);
+                SecurityManager.PolicyEntryFree(p_filter);
+            }
         }
 
         private static void GetPolicy_DENIED()
@@ -123,18 +140,27 @@ namespace SettingPrivacy.tests
             SecurityManager.PolicyEntrySetPrivilege(p_filter, DeniedPrivilege);
 
             List<IntPtr> policies = SecurityManager.GetPolicy(p_filter);
-            foreach (IntPtr policy in policies)
+            try
             {
-                Utils.AssertNotEqual(IntPtr.Zero, policy);
-                string value = SecurityManager.PolicyEntryGetPrivilege(policy);
-                Utils.AssertEqual(DeniedPrivilege, value);
+                foreach (IntPtr policy in policies)
+                {
+                    Utils.AssertNotEqual(IntPtr.Zero, policy);
+                    string value = SecurityManager.PolicyEntryGetPrivilege(policy);
+                    Utils.AssertEqual(DeniedPrivilege, value);
 
-                value = SecurityManager.PolicyEntryGetLevel(policy);
-                Utils.AssertEqual(PrivacyPolicyLevel_Deny, value);
-                SecurityManager.PolicyEntryFree(policy);
+                    value = SecurityManager.PolicyEntryGetLevel(policy);
+                    Utils.AssertEqual(PrivacyPolicyLevel_Deny, value);
+                }
             }
+            finally
+            {
+                foreach (IntPtr policy in policies)
+                {
+                    SecurityManager.PolicyEntryFree(policy);
+                }
 
-            SecurityManager.PolicyEntryFree(p_filter);
+                SecurityManager.PolicyEntryFree(p_filter);
+            }
         }
 
         private static void SetPolicy()
