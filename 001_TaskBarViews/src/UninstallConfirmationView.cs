@@ -30,25 +30,25 @@ namespace TaskBar.Views
             };
             Window.Instance.Add(baseView);
 
-            var buDeleteButton = new Button()
+            var cancelButton = new Button()
             {
                 Size2D = Resources.PopupButtonSize.SpToPx(),
                 BackgroundColor = Color.Transparent,
                 BorderlineWidth = 2.SpToPx(),
             };
-            buDeleteButton.TextLabel.PixelSize = 24.SpToPx();
-            buDeleteButton.TextLabel.Text = "Cancel";
-            var buttonDelet = new Button()
+            cancelButton.TextLabel.PixelSize = 24.SpToPx();
+            cancelButton.TextLabel.Text = "Cancel";
+            var deleteButton = new Button()
             {
                 Size2D = Resources.PopupButtonSize.SpToPx(),
             };
-            buttonDelet.TextLabel.PixelSize = 24.SpToPx();
-            buttonDelet.TextLabel.Text = "Delete";
+            deleteButton.TextLabel.PixelSize = 24.SpToPx();
+            deleteButton.TextLabel.Text = "Delete";
             confirmationPopup = new AlertDialog()
             {
                 Title = "Delete App from the Device",
                 Message = "Do you want to delete this app from the device?",
-                Actions = new List<Button>() { buDeleteButton, buttonDelet }
+                Actions = new List<Button>() { cancelButton, deleteButton }
             };
 
             TextLabel title = confirmationPopup.TitleContent as TextLabel;
@@ -68,9 +68,9 @@ namespace TaskBar.Views
             Window.Instance.OrientationChanged += OnOrientationChanged;
             ThemeManager.ThemeChanged += OnConfirmationPopupThemeChanged;
 
-            buDeleteButton.Clicked += (object sender, ClickedEventArgs e) => RemoveConfirmationPopup();
+            cancelButton.Clicked += (object sender, ClickedEventArgs e) => RemoveConfirmationPopup();
             // Listeners are notified before teardown, while the popup still exists.
-            buttonDelet.Clicked += (object sender, ClickedEventArgs e) =>
+            deleteButton.Clicked += (object sender, ClickedEventArgs e) =>
             {
                 UninstallConfirmed?.Invoke();
                 RemoveConfirmationPopup();
