@@ -150,7 +150,7 @@ namespace TaskBar.Views
 
             var style = new MenuStyle
             {
-                Position = new Position2D((int)ScreenPosition.X, DeviceInfo.Instance.DisplayHeight - 64.SpToPx() - items.Count * 44.SpToPx()),
+                Position = new Position2D((int)ScreenPosition.X, DeviceInfo.Instance.DisplayHeight - DeviceInfo.TaskbarHeight.SpToPx() - items.Count * 44.SpToPx()),
                 MinimumSize = Resources.MinimumMenuSize.SpToPx(),
                 CornerRadius = 8.SpToPx(),
                 BackgroundColor = Resources.MenuBackgroundColor,

@@ -133,8 +133,7 @@ namespace TaskBar.Views
                 };
             }
 
-            previousCount = apps.Count - previousCount;
-            AppListUpdated?.Invoke(this, previousCount);
+            AppListUpdated?.Invoke(this, apps.Count - previousCount);
 
             Tizen.Log.Info("TaskBar", "Buttons Added");
         }

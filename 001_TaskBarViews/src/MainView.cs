@@ -38,10 +38,9 @@ namespace TaskBar.Views
         public MainView()
         {
             WidthSpecification = DeviceInfo.Instance.DisplayWidth;
-            HeightSpecification = 64.SpToPx();
-            // Anchors the bar to the bottom edge; the 64 here must stay in step with
-            // HeightSpecification and with the menu Y offset in CreateMoreMenu.
-            Position2D = new Position2D(0, DeviceInfo.Instance.DisplayHeight - 64.SpToPx());
+            HeightSpecification = DeviceInfo.TaskbarHeight.SpToPx();
+            // Anchors the bar to the bottom edge.
+            Position2D = new Position2D(0, DeviceInfo.Instance.DisplayHeight - DeviceInfo.TaskbarHeight.SpToPx());
             CornerRadius = new Vector4(24, 24, 0, 0);
 
             Layout = new LinearLayout()
@@ -109,14 +108,14 @@ namespace TaskBar.Views
             style.Dispose();
             // Takes the scrollbar's second child as the thumb; if the scrollbar has fewer than two
             // children nothing is restyled.
-            ImageView t = Scrollbar.Children.Skip(1).FirstOrDefault() as ImageView;
-            if (t != null)
+            ImageView thumb = Scrollbar.Children.Skip(1).FirstOrDefault() as ImageView;
+            if (thumb != null)
             {
-                t.Opacity = 0.7f;
-                t.SizeHeight = 2.0f;
-                t.SizeWidth = 4.0f;
-                t.CornerRadius = new Vector4(4.5f, 4.5f, 4.5f, 4.5f);
-                t.BoxShadow = new Shadow(8.0f, new Color(0.0f, 0.0f, 0.0f, 0.16f), new Vector2(0.0f, 2.0f));
+                thumb.Opacity = 0.7f;
+                thumb.SizeHeight = 2.0f;
+                thumb.SizeWidth = 4.0f;
+                thumb.CornerRadius = new Vector4(4.5f, 4.5f, 4.5f, 4.5f);
+                thumb.BoxShadow = new Shadow(8.0f, new Color(0.0f, 0.0f, 0.0f, 0.16f), new Vector2(0.0f, 2.0f));
             }
         }
 
@@ -133,13 +132,13 @@ namespace TaskBar.Views
             }
 
             int displayWidthSp = Window.Instance.WindowSize.Width.PxToSp();
-            int stackWidth = (int)(applicationsView.SizeWidth.PxToSp() + diff * AddButtonSize);
-            int barWidth = (int)quickAccessView.SizeWidth.PxToSp();
+            int applicationsWidth = (int)(applicationsView.SizeWidth.PxToSp() + diff * AddButtonSize);
+            int quickAccessWidth = (int)quickAccessView.SizeWidth.PxToSp();
             int addWidth = (int)addPinnedAppsView.SizeWidth.PxToSp();
             // Worked example: display 1280 sp, apps 600, quick access 200, add button 48 gives
             // padding 432 and a 216 sp spacer. The padding is never below 16, so the spacer is at
             // least 8 sp.
-            int padding = displayWidthSp - stackWidth - barWidth - addWidth;
+            int padding = displayWidthSp - applicationsWidth - quickAccessWidth - addWidth;
             if (padding < 16)
                 padding = 16;
             paddToCenter.SizeWidth = (padding / 2).SpToPx();
@@ -147,9 +146,9 @@ namespace TaskBar.Views
 
             // True when the content (plus 16 sp slack) fills the width; the bar then drops its
             // rounded top corners.
-            bool flag = displayWidthSp - addWidth - 16 <= stackWidth + barWidth;
-            CommonLog.Debug("TaskBar", $"flag: {flag}");
-            if (flag)
+            bool contentFillsWidth = displayWidthSp - addWidth - 16 <= applicationsWidth + quickAccessWidth;
+            CommonLog.Debug("TaskBar", $"flag: {contentFillsWidth}");
+            if (contentFillsWidth)
             {
                 CornerRadius = new Vector4(0, 0, 0, 0);
             }
@@ -182,8 +181,8 @@ namespace TaskBar.Views
         public void UpdateView()
         {
             WidthSpecification = DeviceInfo.Instance.DisplayWidth;
-            HeightSpecification = 64.SpToPx();
-            Position2D = new Position2D(0, DeviceInfo.Instance.DisplayHeight - 64.SpToPx());
+            HeightSpecification = DeviceInfo.TaskbarHeight.SpToPx();
+            Position2D = new Position2D(0, DeviceInfo.Instance.DisplayHeight - DeviceInfo.TaskbarHeight.SpToPx());
             DisposeMoreMenu();
             quickAccessView.UpdateView();
             applicationsView.UpdateView();
@@ -295,7 +294,7 @@ namespace TaskBar.Views
             moreMenuHeight = 44.SpToPx();
             moreMenuPositionX = (int)addPinnedAppsButton.ScreenPosition.X;
             // Places the menu directly above the bar, its left edge at the add button's screen X.
-            moreMenuPositionY = DeviceInfo.Instance.DisplayHeight - 64.SpToPx() - moreMenuHeight;
+            moreMenuPositionY = DeviceInfo.Instance.DisplayHeight - DeviceInfo.TaskbarHeight.SpToPx() - moreMenuHeight;
 
             // The menu's handlers are attached only when a new menu is created; DisposeMoreMenu
             // nulls the field, so the next long press creates them afresh.
@@ -330,7 +329,7 @@ namespace TaskBar.Views
             // A kept menu moves to where the add button is now.
             addButtonMoreMenu.Position2D = new Position2D(moreMenuPositionX, moreMenuPositionY);
 
-            var style2 = new ButtonStyle
+            var itemStyle = new ButtonStyle
             {
                 SizeHeight = 44.SpToPx(),
                 Padding = new Extents(10, 10, 0, 0).SpToPx(),
@@ -344,7 +343,7 @@ namespace TaskBar.Views
                 },
                 IsSelectable = false,
             };
-            var item = new MenuItem(style2);
+            var item = new MenuItem(itemStyle);
             item.Clicked += (object sender, ClickedEventArgs e) =>
             {
                 TaskBarAppsLauncher.LaunchAppsApplicationPinMode(applicationsViewModel.GetPinnedAppsList());

@@ -8,7 +8,7 @@ namespace TaskBar.Common
     /// </summary>
     internal class DeviceInfo
     {
-        private const int TaskbarHeight = 64;
+        public const int TaskbarHeight = 64;
 
         public static DeviceInfo Instance { get; } = new DeviceInfo();
 
