@@ -79,9 +79,9 @@ namespace Fitness.Services
 
                 for (int j = 0; j < width; j += 2)
                 {
-                    Y = (int)(planeY[Yindex + j] - 16);
-	                U = (int)(planeU[Uindex + j/2] - 128);
-	                V = (int)(planeV[Uindex + j/2] - 128);
+                    Y = planeY[Yindex + j] - 16;
+	                U = planeU[Uindex + j/2] - 128;
+	                V = planeV[Uindex + j/2] - 128;
 
                     // Fixed-point conversion with coefficients scaled by 256; adding 128 before
                     // the shift by 8 rounds to the nearest value. For Y = 235 and U = V = 128:
@@ -96,9 +96,9 @@ namespace Fitness.Services
                     rgb[RGBIndex + j*3 + 1] = (byte) Math.Clamp(G, 0, 255);
                     rgb[RGBIndex + j*3 + 2] = (byte) Math.Clamp(B, 0, 255);
 
-                    Y = (int)(planeY[Yindex + j + 1] - 16);
-	                U = (int)(planeU[Uindex + j/2] - 128);
-	                V = (int)(planeV[Uindex + j/2] - 128);
+                    Y = planeY[Yindex + j + 1] - 16;
+	                U = planeU[Uindex + j/2] - 128;
+	                V = planeV[Uindex + j/2] - 128;
 
                     R = (298 * Y + 409 * V + 128) >> 8;
 	                G = (298 * Y - 100 * U - 208 * V + 128) >> 8;

@@ -29,9 +29,9 @@ namespace Fitness.ViewModels
         private string summaryTitle;
         private bool isUserInterfaceVisible = true;
         private TimeSpan timeLeft;
-        private int totatCount;
+        private int totalCount;
         private TimeSpan totalTime;
-        private int avarageScore;
+        private int averageScore;
         private SummaryType summaryType;
 
         public string PauseResumeLabel { get; private set; } = "Pause";
@@ -132,14 +132,14 @@ namespace Fitness.ViewModels
         {
             get
             {
-                return avarageScore;
+                return averageScore;
             }
 
             private set
             {
-                if (value != avarageScore)
+                if (value != averageScore)
                 {
-                    avarageScore = value;
+                    averageScore = value;
                     RaisePropertyChanged(nameof(AverageScore));
                 }
             }
@@ -166,14 +166,14 @@ namespace Fitness.ViewModels
         {
             get
             {
-                return totatCount;
+                return totalCount;
             }
 
             private set
             {
-                if (value != totatCount)
+                if (value != totalCount)
                 {
-                    totatCount = value;
+                    totalCount = value;
                     RaisePropertyChanged(nameof(TotalCount));
                 }
             }
