@@ -78,12 +78,12 @@ namespace SettingKeyboard
             RegisterVisual(BaseIndex, visual);
             visual.DepthIndex = this.BaseIndex;
 
-            PropertyMap map1 = new PropertyMap();
+            PropertyMap transformMap = new PropertyMap();
             switch (position)
             {
                 case LabelPosition.PositionTop:
                     {
-                        map1.Add((int)Tizen.NUI.VisualTransformPropertyType.Offset, new PropertyValue(new Vector2(size.Width / 30.0f, 10.0f)))
+                        transformMap.Add((int)Tizen.NUI.VisualTransformPropertyType.Offset, new PropertyValue(new Vector2(size.Width / 30.0f, 10.0f)))
                             .Add((int)Tizen.NUI.VisualTransformPropertyType.OffsetPolicy, new PropertyValue(new Vector2(1.0f, 1.0f)))
                             .Add((int)Tizen.NUI.VisualTransformPropertyType.SizePolicy, new PropertyValue(new Vector2(1.0f, 1.0f)))
                             .Add((int)Tizen.NUI.VisualTransformPropertyType.Size, new PropertyValue(new Vector2(500.0f, 100.0f)));
@@ -91,7 +91,7 @@ namespace SettingKeyboard
                     }
                 case LabelPosition.PositionBottom:
                     {
-                        map1.Add((int)Tizen.NUI.VisualTransformPropertyType.Offset, new PropertyValue(new Vector2(size.Width / 30.0f, size.Height / 2.0f)))
+                        transformMap.Add((int)Tizen.NUI.VisualTransformPropertyType.Offset, new PropertyValue(new Vector2(size.Width / 30.0f, size.Height / 2.0f)))
                             .Add((int)Tizen.NUI.VisualTransformPropertyType.OffsetPolicy, new PropertyValue(new Vector2(1.0f, 1.0f)))
                             .Add((int)Tizen.NUI.VisualTransformPropertyType.SizePolicy, new PropertyValue(new Vector2(1.0f, 1.0f)))
                             .Add((int)Tizen.NUI.VisualTransformPropertyType.Size, new PropertyValue(new Vector2(500.0f, 80.0f)));
@@ -99,7 +99,7 @@ namespace SettingKeyboard
                     }
                 default:
                     {
-                        map1.Add((int)Tizen.NUI.VisualTransformPropertyType.Offset, new PropertyValue(new Vector2(size.Width / 30.0f, 20.0f)))
+                        transformMap.Add((int)Tizen.NUI.VisualTransformPropertyType.Offset, new PropertyValue(new Vector2(size.Width / 30.0f, 20.0f)))
                             .Add((int)Tizen.NUI.VisualTransformPropertyType.OffsetPolicy, new PropertyValue(new Vector2(1.0f, 1.0f)))
                             .Add((int)Tizen.NUI.VisualTransformPropertyType.SizePolicy, new PropertyValue(new Vector2(1.0f, 1.0f)))
                             .Add((int)Tizen.NUI.VisualTransformPropertyType.Size, new PropertyValue(new Vector2(500.0f, 100.0f)));
@@ -109,7 +109,7 @@ namespace SettingKeyboard
             // Offsets and sizes are absolute pixels, because both policies are 1. The left inset
             // is a thirtieth of the width, e.g. 12 for a 360-wide row. A description starts at
             // half the height, e.g. y = 60 on a 120-high row.
-            visual.SetTransformAndSize(map1, new Vector2(size.Width, size.Height));
+            visual.SetTransformAndSize(transformMap, new Vector2(size.Width, size.Height));
         }
 
         /// <summary>
