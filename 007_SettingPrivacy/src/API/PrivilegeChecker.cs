@@ -71,7 +71,7 @@ namespace SettingPrivacy.API
         internal static GListHandle GetPackageListByPrivacy(uint uid, string privacy)
         {
             Log.Debug(LogTag, ">>> " + System.Reflection.MethodBase.GetCurrentMethod().Name + " called");
-            APIErrorFactory.CheckNThrowException(Interop.PrivilegeChecker.PackageInfoGetPakcageListByPrivacy(uid, privacy, out IntPtr listPtr), "privilege_package_info_get_package_list_by_privacy() failed");
+            APIErrorFactory.CheckNThrowException(Interop.PrivilegeChecker.PackageInfoGetPackageListByPrivacy(uid, privacy, out IntPtr listPtr), "privilege_package_info_get_package_list_by_privacy() failed");
             return new GListHandle(listPtr);
         }
 

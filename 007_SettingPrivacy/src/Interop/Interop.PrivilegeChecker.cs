@@ -29,6 +29,6 @@ internal static partial class Interop
         internal static extern ReturnCode PackageInfoGetPrivilegeListByPkgidAndPrivacy(uint uid, string pkgid, string privacy, out IntPtr privilegeList);
 
         [DllImport(Libraries.PrivilegeInfo, EntryPoint = "privilege_package_info_get_package_list_by_privacy")]
-        internal static extern ReturnCode PackageInfoGetPakcageListByPrivacy(uint uid, string privacy, out IntPtr packageList);
+        internal static extern ReturnCode PackageInfoGetPackageListByPrivacy(uint uid, string privacy, out IntPtr packageList);
     }
 }
