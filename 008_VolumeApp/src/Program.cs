@@ -32,7 +32,7 @@ namespace VolumeApp
 
         protected override void OnCreate()
         {
-            Log.Debug("VOLUME_APP", "On Create called ");
+            Log.Debug(Resources.LogTag, "On Create called ");
             base.OnCreate();
             ThemeUtility.GetInstance().UpdateTheme(ThemeManager.PlatformThemeId);
 
@@ -57,7 +57,7 @@ namespace VolumeApp
 
         protected override void OnTerminate()
         {
-            Log.Debug("VOLUME_APP", "On Terminate called");
+            Log.Debug(Resources.LogTag, "On Terminate called");
             base.OnTerminate();
 
             UnGrabKeys();
@@ -72,7 +72,7 @@ namespace VolumeApp
         // NOTE: App Control Handler gets called when App is launched while it is already running.
         protected override void OnAppControlReceived(Tizen.Applications.AppControlReceivedEventArgs e)
         {
-            Log.Debug("VOLUME_APP", "On AppControlReceived ");
+            Log.Debug(Resources.LogTag, "On AppControlReceived ");
             base.OnAppControlReceived(e);
 
             // Since volume-app creates a fake UI app that lasts for only 1 second, MainView already created in onCreate gets disposed.
@@ -118,11 +118,11 @@ namespace VolumeApp
         {
             if (!window.GrabKey(KeyVolumeUp, Window.KeyGrabMode.Shared))
             {
-                Log.Error("VOLUME_APP", "Failed to GrabKey " + KeyVolumeUp);
+                Log.Error(Resources.LogTag, "Failed to GrabKey " + KeyVolumeUp);
             }
             if (!window.GrabKey(KeyVolumeDown, Window.KeyGrabMode.Shared))
             {
-                Log.Error("VOLUME_APP", "Failed to GrabKey " + KeyVolumeDown);
+                Log.Error(Resources.LogTag, "Failed to GrabKey " + KeyVolumeDown);
             }
         }
 
@@ -130,18 +130,18 @@ namespace VolumeApp
         {
             if (!window.UngrabKey(KeyVolumeUp))
             {
-                Log.Error("VOLUME_APP", "Failed to UnGrabKey " + KeyVolumeUp);
+                Log.Error(Resources.LogTag, "Failed to UnGrabKey " + KeyVolumeUp);
             }
             if (!window.UngrabKey(KeyVolumeDown))
             {
-                Log.Error("VOLUME_APP", "Failed to UnGrabKey " + KeyVolumeDown);
+                Log.Error(Resources.LogTag, "Failed to UnGrabKey " + KeyVolumeDown);
             }
         }
 
         // Event called when device rotation changes.
         private void OnWindowOrientationChanged(object sender, WindowOrientationChangedEventArgs e)
         {
-            Log.Debug("VOLUME_APP", "Current orientation is: " + e.WindowOrientation);
+            Log.Debug(Resources.LogTag, "Current orientation is: " + e.WindowOrientation);
             // The pan gesture is reset before the view is positioned for the new screen size.
             viewManager.ResetPanGesture();
             viewManager.UpdateMainView();

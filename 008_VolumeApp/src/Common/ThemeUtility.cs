@@ -55,13 +55,13 @@ namespace VolumeApp.Common
             // the current style stays applied in both cases.
             if (platformThemeId == null)
             {
-                Log.Error("VOLUME_APP", "Platform theme id is null");
+                Log.Error(Resources.LogTag, "Platform theme id is null");
             }
-            else if (platformThemeId.Equals("org.tizen.default-light-theme"))
+            else if (platformThemeId.Equals(Resources.LightPlatformThemeId))
             {
                 SetTheme(Resources.GetThemePath() + "light.xaml");
             }
-            else if (platformThemeId.Equals("org.tizen.default-dark-theme"))
+            else if (platformThemeId.Equals(Resources.DarkPlatformThemeId))
             {
                 SetTheme(Resources.GetThemePath() + "dark.xaml");
             }
@@ -92,20 +92,20 @@ namespace VolumeApp.Common
             }
             catch (ArgumentNullException e)
             {
-                Log.Error("VOLUME_APP", "ArgumentNullException: " + e.ParamName);
+                Log.Error(Resources.LogTag, "ArgumentNullException: " + e.ParamName);
             }
             catch (System.IO.IOException e)
             {
-                Log.Error("VOLUME_APP", "IOException: " + e.Message);
+                Log.Error(Resources.LogTag, "IOException: " + e.Message);
             }
             catch (XamlParseException e)
             {
-                Log.Error("VOLUME_APP", "XamlParseException: " + e.Message);
+                Log.Error(Resources.LogTag, "XamlParseException: " + e.Message);
 
                 // XmlInfo can be null, so line details are logged only when present.
                 if (e.XmlInfo != null)
                 {
-                    Log.Error("VOLUME_APP", "XamlParseException, LineNo." + e.XmlInfo.LineNumber + " Pos: " + e.XmlInfo.LinePosition + " HasInfo: " + e.XmlInfo.HasLineInfo());
+                    Log.Error(Resources.LogTag, "XamlParseException, LineNo." + e.XmlInfo.LineNumber + " Pos: " + e.XmlInfo.LinePosition + " HasInfo: " + e.XmlInfo.HasLineInfo());
                 }
             }
         }
@@ -120,7 +120,7 @@ namespace VolumeApp.Common
             // changes do not reload the style.
             if (e.IsPlatformThemeChanged)
             {
-                Log.Info("VOLUME_APP", "Theme Changed: " + e.ThemeId);
+                Log.Info(Resources.LogTag, "Theme Changed: " + e.ThemeId);
                 UpdateTheme(ThemeManager.PlatformThemeId);
             }
         }

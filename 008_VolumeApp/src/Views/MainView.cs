@@ -47,7 +47,7 @@ namespace VolumeApp.Views
         public MainView()
         {
             MaxVolume = TizenAudioManager.VolumeController.MaxLevel[Tizen.Multimedia.AudioVolumeType.Media];
-            Log.Debug("VOLUME_APP", $"Screen Resolution : {ScreenSizeUtils.Width}x{ScreenSizeUtils.Height}");
+            Log.Debug(Resources.LogTag, $"Screen Resolution : {ScreenSizeUtils.Width}x{ScreenSizeUtils.Height}");
 
             // Set View Attributes
             WidthSpecification = (int)(ScreenSizeUtils.Width * AppCommon.mainViewWidthRatio);
@@ -68,7 +68,7 @@ namespace VolumeApp.Views
 
             volumeIcon = new ImageView
             {
-                Margin = new Extents((ushort)0, (ushort)0, (ushort)(AppCommon.volumeIconMarginRatio * ScreenSizeUtils.Width), (ushort)0).SpToPx(),
+                Margin = new Extents(0, 0, (ushort)(AppCommon.volumeIconMarginRatio * ScreenSizeUtils.Width), 0).SpToPx(),
                 Size2D = new Size2D(iconSize, iconSize).SpToPx(),
                 BackgroundColor = Color.Transparent,
             };
@@ -88,7 +88,7 @@ namespace VolumeApp.Views
                 ThumbSize = new Size2D(thumbSize, thumbSize).SpToPx(),
                 MinValue = 0,
                 MaxValue = MaxVolume,
-                CurrentValue = (int)TizenAudioManager.VolumeController.Level[Tizen.Multimedia.AudioVolumeType.Media]
+                CurrentValue = TizenAudioManager.VolumeController.Level[Tizen.Multimedia.AudioVolumeType.Media]
             };
 
             // Safety mode starts on only when the starting level is at or below 90%; a device that
@@ -174,7 +174,7 @@ namespace VolumeApp.Views
                 if (volumeInternallyChanged == false)
                 {
                     volumeInternallyChanged = true;
-                    slider.CurrentValue = (float)e.Level;
+                    slider.CurrentValue = e.Level;
                 }
                 else
                 {
@@ -237,7 +237,7 @@ namespace VolumeApp.Views
                 }
                 catch (Exception exception)
                 {
-                    Log.Error("VOLUME_APP", "Exception thrown is : " + exception.Message);
+                    Log.Error(Resources.LogTag, "Exception thrown is : " + exception.Message);
                 }
                 volumeIcon.ResourceUrl = SetVolumeIcon(e.CurrentValue);
             }
@@ -349,7 +349,7 @@ namespace VolumeApp.Views
         // Theme Event Handler
         protected override void OnThemeChanged(object sender, ThemeChangedEventArgs e)
         {
-            Log.Debug("VOLUME_APP", "theme is: " + ThemeManager.PlatformThemeId);
+            Log.Debug(Resources.LogTag, "theme is: " + ThemeManager.PlatformThemeId);
             UpdateTheme();
         }
 
