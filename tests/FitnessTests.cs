@@ -49,7 +49,7 @@ namespace Tests
         private static string Text(string dump, string path) => Line(dump, path).Split("text=\"")[1].Split('"')[0];
 
         [Fact]
-        public void F1_MainScreenListsWorkoutsWithFirstSelectedAndExitQuits()
+        public void MainScreenListsWorkoutsWithFirstSelectedAndExitQuits()
         {
             var dumps = Run("dump\nclick Squat hold\nclick Squat hold\ndump\nclick Exit\ndump\n");
             Assert.Equal(2, dumps.Length);
@@ -60,7 +60,7 @@ namespace Tests
         }
 
         [Fact]
-        public void F2_PreviewStepsThroughWorkoutsAndSkipStartsCurrent()
+        public void PreviewStepsThroughWorkoutsAndSkipStartsCurrent()
         {
             var dumps = Run("click WatchPreview\ndump\nclick PreviewNext\nclick PreviewNext\ndump\nclick PreviewBack\ndump\n"
                 + "click WatchPreview\nclick PreviewNext\nclick Skip\ndump\n");
@@ -76,7 +76,7 @@ namespace Tests
         }
 
         [Fact]
-        public void F3_CountdownThenPlayingWithTimeFalling()
+        public void CountdownThenPlayingWithTimeFalling()
         {
             var dumps = Run("click StartWorkout\ndump\nwait 1500\ndump\nwait 4500\ndump\nwait 1500\ndump\nwait 2000\ndump\n");
             Assert.Equal("get ready", Text(dumps[0], "0/0/1/1/0"));
@@ -90,7 +90,7 @@ namespace Tests
         }
 
         [Fact]
-        public void F4_FramesCountHeldSquatsWithHoldAndScore()
+        public void FramesCountHeldSquatsWithHoldAndScore()
         {
             var dumps = Run($"frame {Squat}\nframe {Stand}\n{Start}frame {Stand}\nframe {Squat}\nwait 1500\nframe {Squat}\ndump\nframe {Stand}\ndump\n"
                 + $"frame {Squat}\nwait 1000\nframe {Stand}\ndump\n");
@@ -101,7 +101,7 @@ namespace Tests
         }
 
         [Fact]
-        public void F5_PauseStopsTheClockAndResumeGoesOn()
+        public void PauseStopsTheClockAndResumeGoesOn()
         {
             var dumps = Run(Start + "click PauseResume\nwait 3000\ndump\nclick PauseResume\nwait 1000\ndump\n");
             Assert.Equal("Time left 1:00", Text(dumps[0], "0/0/1/1/1"));
@@ -111,7 +111,7 @@ namespace Tests
         }
 
         [Fact]
-        public void F6_TryAgainSummaryRestartsFromLoadingOrCloses()
+        public void TryAgainSummaryRestartsFromLoadingOrCloses()
         {
             var dumps = Run($"{Start}frame {Squat}\nwait 2000\nframe {Squat}\nframe {Stand}\nclick TryAgain\ndump\nclick SummaryBack\ndump\nclick TryAgain\nclick SummaryOk\ndump\n");
             Assert.Equal("Do you want to try again?", Text(dumps[0], "0/0/1/1/6/0"));
@@ -126,7 +126,7 @@ namespace Tests
         }
 
         [Fact]
-        public void F7_ChangeWorkoutConfirmsHoldsAndSwitches()
+        public void ChangeWorkoutConfirmsHoldsAndSwitches()
         {
             var dumps = Run(Start + "click Next\nwait 2000\ndump\nclick SummaryBack\nwait 1000\ndump\nclick Next\nclick SummaryOk\ndump\nwait 7500\ndump\n");
             Assert.Equal("Do you want to change workout?", Text(dumps[0], "0/0/1/1/6/0"));
@@ -139,7 +139,7 @@ namespace Tests
         }
 
         [Fact]
-        public void F8_EndWorkoutReturnsToMain()
+        public void EndWorkoutReturnsToMain()
         {
             var dumps = Run(Start + "click EndWorkout\ndump\nclick SummaryOk\ndump\n");
             Assert.Equal("The current session will be stopped.", Text(dumps[0], "0/0/1/1/6/0"));
@@ -148,7 +148,7 @@ namespace Tests
         }
 
         [Fact]
-        public void F9_TimeUpShowsGreatJobSummary()
+        public void TimeUpShowsGreatJobSummary()
         {
             string squat = $"frame {Squat}\nwait 2000\nframe {Squat}\nframe {Stand}\n";
             var dumps = Run($"{Start}{squat}wait 58000\ndump\nwait 1000\n{squat}dump\nclick SummaryOk\ndump\n");
@@ -167,7 +167,7 @@ namespace Tests
         [InlineData(ErrorCode.InvalidOperation, typeof(InvalidOperationException))]
         [InlineData(ErrorCode.PermissionDenied, typeof(UnauthorizedAccessException))]
         [InlineData((ErrorCode)(-5), typeof(Exception))]
-        public void F10_ErrorCodeMapsToException(ErrorCode code, Type expected)
+        public void ErrorCodeMapsToException(ErrorCode code, Type expected)
         {
             Exception e = ExceptionFactory.GetException((int)code);
             Assert.Equal(expected, e.GetType());

@@ -10,7 +10,7 @@ namespace Tests
         private static string Run(string script) => Device.Run(new NUIGadgetViewer.Program(), script);
 
         [Fact]
-        public void G1_ShowsTitleAndExitsOnBack()
+        public void ShowsTitleAndExitsOnBack()
         {
             var dumps = Dumps(Run("dump\nkey XF86Back up\ndump\nkey XF86Back down\ndump\n"));
             Assert.Equal(2, dumps.Length);
@@ -18,7 +18,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G2_AddCreatesShowsAndResumesTheGadgetOnce()
+        public void AddCreatesShowsAndResumesTheGadgetOnce()
         {
             var dumps = Dumps(Run(Add + "dump\n" + Add));
             Assert.Contains("0/1 name=\"HelloView\"", dumps[0]);
@@ -28,7 +28,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G2_MissingKeyOrUnknownGadgetCreatesNothing()
+        public void MissingKeyOrUnknownGadgetCreatesNothing()
         {
             var dumps = Dumps(Run("appcontrol __K_CMD=ADD __K_RES_TYPE=SampleGadget\n"
                 + "appcontrol __K_CMD=ADD __K_RES_TYPE=Nope __K_CLASS_NAME=X\n"
@@ -41,7 +41,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G3_CommandsAndAppLifecycleReachTheGadget()
+        public void CommandsAndAppLifecycleReachTheGadget()
         {
             var dumps = Dumps(Run(Add + "appcontrol __K_CMD=PAUSE\nappcontrol __K_CMD=RESUME\npause\nresume\n"
                 + "appcontrol __K_CMD=FOO\nappcontrol\nappcontrol __K_CMD=REMOVE\ndump\nappcontrol __K_CMD=EXIT\ndump\n"));
@@ -54,7 +54,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G4_TerminateRemovesTheGadget()
+        public void TerminateRemovesTheGadget()
         {
             Run(Add);
             Assert.EndsWith("changed. Destroyed", Log.Trim());

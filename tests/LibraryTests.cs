@@ -19,7 +19,7 @@ namespace Tests
 
         [Theory]
         [MemberData(nameof(Parts))]
-        public void R1_OwnNameWinsAndMissingOneComesFromSharedText(string part)
+        public void OwnNameWinsAndMissingOneComesFromSharedText(string part)
         {
             var culture = new CultureInfo("en-US");
             Assert.Equal("Own text", Manager(part, "Tests.Strings").GetString("IDS_OWN"));
@@ -50,7 +50,7 @@ namespace Tests
         }
 
         [Fact]
-        public void K1_SettingRowDrawsTitlesAndPassesSwitchFlipsToHandlers()
+        public void SettingRowDrawsTitlesAndPassesSwitchFlipsToHandlers()
         {
             var dumps = Dumps(Run(new KeyboardSettings(), "dump\nselect 0/0/0 true\nselect 0/0/0 false\ndump\n"));
             string row = Line(dumps[0], "0/0"), plain = Line(dumps[0], "0/1");
@@ -62,7 +62,7 @@ namespace Tests
         }
 
         [Fact]
-        public void K2_KeyboardStringsComeFromResources()
+        public void KeyboardStringsComeFromResources()
         {
             Assert.Equal("Keyboard settings", KeyboardText.IDS_IME_BODY_KEYBOARD_SETTINGS);
             Assert.Equal("Unable to recognise your voice. Please try again.", KeyboardText.IDS_VOICE_TPOP_RECOGNITION_FAILED_ABB);

@@ -19,7 +19,7 @@ namespace Tests
         private static string[] Dumps(string output) => output.Split("Window 1 ")[1..];
 
         [Fact]
-        public void P1_ListsCategoriesUnderTitleAndBackSendsPop()
+        public void ListsCategoriesUnderTitleAndBackSendsPop()
         {
             string output = Run("dump\nclick " + FirstBack + "\n");
             string dump = Dumps(output)[0];
@@ -31,7 +31,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P2_CategoryOpensItsPackagesOnceUntilBack()
+        public void CategoryOpensItsPackagesOnceUntilBack()
         {
             var dumps = Dumps(Run("click Location\nclick Location\ndump\nclick " + SecondBack + "\nclick Calendar\ndump\n"));
             Assert.Contains("AppBar 1/0/1/0 text=\"Location\"", dumps[0]);
@@ -46,7 +46,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P3_SwitchSetsEveryPairAndEndsRunningApps()
+        public void SwitchSetsEveryPairAndEndsRunningApps()
         {
             string output = Run("click Camera\nselect " + PhotosSwitch + " false\nclick " + SecondBack + "\nclick Camera\ndump\n"
                 + "select " + PhotosSwitch + " true\nclick " + SecondBack + "\nclick Location\nselect " + MapsSwitch + " true\nselect " + MapsSwitch + " false\nclick " + SecondBack + "\nclick Camera\ndump\n");
@@ -66,7 +66,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P4_BackExits()
+        public void BackExits()
         {
             Assert.Single(Dumps(Run("dump\nkey XF86Back down\ndump\n")));
         }

@@ -31,7 +31,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T1_BarAtBottomWithSpacerListsAndCorners()
+        public void BarAtBottomWithSpacerListsAndCorners()
         {
             var dumps = Dumps(Run("dump\nresize 360 1080\ndump\n"));
             Assert.Contains("MainView 0/0 size=1920x64 pos=0,1016 bg=#FAFAFAFF radius=24,24,0,0", dumps[0]);
@@ -45,7 +45,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T1_AppListReplacedOrClearedKeepsTheListsAndButtons()
+        public void AppListReplacedOrClearedKeepsTheListsAndButtons()
         {
             var view = new TaskBar.Views.BaseView();
             var item = new TaskBar.ViewModels.AppItemInfo { IconUrl = "a.png", MoreMenuItems = new List<string>() };
@@ -58,7 +58,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T2_TapLaunchesAppAndShowsItsIndicator()
+        public void TapLaunchesAppAndShowsItsIndicator()
         {
             string output = Run("dump\nclick 0/0/2/0/0\ndump\n");
             Assert.Contains("host: launch org.example.notes", output);
@@ -69,7 +69,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T3_MoreMenuDimsOthersAndUnpins()
+        public void MoreMenuDimsOthersAndUnpins()
         {
             string output = Run("longpress 0/0/2/1 started\ndump\nclick Unpin\ndump\nclick " + AddButton + "\n");
             var dumps = Dumps(output);
@@ -84,7 +84,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T4_DeleteConfirmationCancelDeleteOrTouchOutside()
+        public void DeleteConfirmationCancelDeleteOrTouchOutside()
         {
             string output = Run("longpress 0/0/2/0 started\nclick Delete\ndump\nclick Cancel\ndump\n"
                 + "longpress 0/0/2/0 started\nclick Delete\ntouch 0/1 down\ndump\n"
@@ -104,14 +104,14 @@ namespace Tests
         }
 
         [Fact]
-        public void T5_AddButtonLaunchesAppsInPinMode()
+        public void AddButtonLaunchesAppsInPinMode()
         {
             string output = Run("click " + AddButton + "\n");
             Assert.Contains("host: launch org.tizen.apps Mode=Pin PinnedApps=org.example.notes,org.example.maps", output);
         }
 
         [Fact]
-        public void T6_LongPressOnAddPostsAddAppsMenu()
+        public void LongPressOnAddPostsAddAppsMenu()
         {
             string output = Run("longpress " + AddView + " started\ndump\nclick Add apps\ndump\n"
                 + "longpress " + AddView + " started\ntouch Scrim down\nclick 0/0/4/0/0\nlongpress " + AddView + " started\ndump\n");
@@ -126,7 +126,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T7_ThemeChangeRecoloursAndRebuildsScrollbar()
+        public void ThemeChangeRecoloursAndRebuildsScrollbar()
         {
             var app = new ProbeProgram();
             UseFreshDeviceData();
@@ -148,7 +148,7 @@ namespace Tests
         }
 
         [Fact]
-        public void T8_DisplaySizeChangeRebuildsGeometry()
+        public void DisplaySizeChangeRebuildsGeometry()
         {
             string output = Run("longpress " + AddView + " started\nresize 1280 720\ndump\n");
             string dump = Dumps(output)[0];

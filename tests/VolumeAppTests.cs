@@ -26,7 +26,7 @@ namespace Tests
         }
 
         [Fact]
-        public void V1_StartsHiddenWithKeysGrabbedSliderAtMediaLevelAndThemeApplied()
+        public void StartsHiddenWithKeysGrabbedSliderAtMediaLevelAndThemeApplied()
         {
             string output = Run(new VolumeApp.Program(), "dump\n");
             string dump = Dumps(output)[0];
@@ -40,7 +40,7 @@ namespace Tests
         }
 
         [Fact]
-        public void V2_LaterAppControlShowsRaisesAndRestartsTimer()
+        public void LaterAppControlShowsRaisesAndRestartsTimer()
         {
             var dumps = Dumps(Run(new VolumeApp.Program(), "wait 3000\nappcontrol\nwait 3000\ndump\nwait 1000\ndump\n"));
             Assert.Contains("visible=True raised=True", dumps[0]);
@@ -48,7 +48,7 @@ namespace Tests
         }
 
         [Fact]
-        public void V3_VolumeKeyStepsSliderAndHoldsWindowUntilKeyUp()
+        public void VolumeKeyStepsSliderAndHoldsWindowUntilKeyUp()
         {
             string output = Run(new VolumeApp.Program(),
                 "wait 4000\nkey XF86AudioRaiseVolume down\nwait 5000\ndump\nkey XF86AudioRaiseVolume up\nwait 4000\ndump\nkey XF86AudioLowerVolume down\ndump\n");
@@ -62,7 +62,7 @@ namespace Tests
         }
 
         [Fact]
-        public void V4_SlidingWritesLevelIconAndThumbAndRestartsTimer()
+        public void SlidingWritesLevelIconAndThumbAndRestartsTimer()
         {
             var app = new ProbeProgram();
             var dumps = Dumps(Run(app, "wait 3000\nslide 0/0/1 12\nwait 3999\ndump\nwait 1\ndump\n"));
@@ -75,7 +75,7 @@ namespace Tests
         }
 
         [Fact]
-        public void V5_WarningHoldsAt90PercentUntilIncrease()
+        public void WarningHoldsAt90PercentUntilIncrease()
         {
             var dumps = Dumps(Run(new VolumeApp.Program(),
                 "slide 0/0/1 15\ndump\nclick Cancel\nslide 0/0/1 14\ndump\nclick Increase\nslide 0/0/1 15\ndump\n"));
@@ -90,7 +90,7 @@ namespace Tests
         }
 
         [Fact]
-        public void V5_TouchOutsideRemovesWarningAndLowersWindow()
+        public void TouchOutsideRemovesWarningAndLowersWindow()
         {
             var dumps = Dumps(Run(new VolumeApp.Program(), "appcontrol\nslide 0/0/1 15\ntouch 0/1 down\ndump\ntouch window down\ndump\n"));
             Assert.Contains("AlertDialog", dumps[0]);
@@ -101,7 +101,7 @@ namespace Tests
         }
 
         [Fact]
-        public void V6_OutsideVolumeChangeMovesSlider()
+        public void OutsideVolumeChangeMovesSlider()
         {
             var dumps = Dumps(Run(new VolumeApp.Program(), "volume media 3\ndump\nvolume media 10\ndump\n"));
             Assert.Contains("value=3 ", Line(dumps[0], Slider));
@@ -109,7 +109,7 @@ namespace Tests
         }
 
         [Fact]
-        public void V7_PanDragsPanelAndOrientationChangePlacesItAgain()
+        public void PanDragsPanelAndOrientationChangePlacesItAgain()
         {
             var dumps = Dumps(Run(new VolumeApp.Program(), "pan 0/0 -10 5\ndump\nresize 1080 1920\ndump\n"));
             Assert.Contains("pos=1662,275 ", Line(dumps[0], "0/0"));
@@ -117,7 +117,7 @@ namespace Tests
         }
 
         [Fact]
-        public void V8_ThemeChangeRecoloursPanelThumbAndWarning()
+        public void ThemeChangeRecoloursPanelThumbAndWarning()
         {
             var dumps = Dumps(Run(new VolumeApp.Program(), "slide 0/0/1 15\ntheme org.tizen.default-dark-theme\ndump\n"));
             Assert.Contains("bg=#16131AFF", Line(dumps[0], "0/0"));
@@ -128,7 +128,7 @@ namespace Tests
         }
 
         [Fact]
-        public void V9_TerminateReleasesKeysAndViews()
+        public void TerminateReleasesKeysAndViews()
         {
             string output = Run(new VolumeApp.Program(), "slide 0/0/1 15\n");
             Assert.Contains("host: key ungrabbed 200", output);
